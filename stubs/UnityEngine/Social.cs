@@ -1,0 +1,38 @@
+// Stand-in for Unity's Social facade: every call is handed on to Social.Active.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+	public static class Social
+	{
+		static ISocialPlatform active;
+
+		public static ISocialPlatform Active
+		{
+			get
+			{
+				if (active == null)
+					active = new Local();
+				return active;
+			}
+			set { active = value; }
+		}
+
+		public static ILocalUser localUser { get { return Active.localUser; } }
+
+		public static void ReportScore(long score, string board, Action<bool> callback)
+		{
+			Active.ReportScore(score, board, callback);
+		}
+
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			Active.ReportProgress(achievementID, progress, callback);
+		}
+
+		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
+
+		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
+	}
+}
