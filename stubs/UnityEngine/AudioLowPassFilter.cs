@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's AudioLowPassFilter (headless build).
+namespace UnityEngine
+{
+	public sealed class AudioLowPassFilter : Behaviour
+	{
+		public float cutoffFrequency { get; set; } = 5000f;
+	}
+}

@@ -1,0 +1,100 @@
+// Stands in for the Unity engine's player (headless, for running the game without Unity): the driver the host and tests use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		static string prefsPath;
+
+		public static TextWriter Out { get; set; } = Console.Out;
+
+		public static bool QuitRequested { get; set; }
+
+		public static List<string> OpenedURLs { get; } = new List<string>();
+
+		public static int VibrateCount { get; set; }
+
+		public static string PlayerPrefsPath
+		{
+			get { return prefsPath; }
+			set { prefsPath = value; PlayerPrefs.Load(value); }
+		}
+
+		public static void Reset()
+		{
+			Engine.Reset();
+			Time.Reset();
+			Input.Reset();
+			Physics2D.Reset();
+			Random.seed = 0;
+			Application.targetFrameRate = 50;
+			Application.loadedLevelName = "";
+			Screen.width = 1280;
+			Screen.height = 720;
+			QuitRequested = false;
+			OpenedURLs.Clear();
+			VibrateCount = 0;
+			PlayerPrefs.Load(prefsPath);
+		}
+
+		public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; }
+
+		public static void RegisterPrefab(string resourcesPath, Func<GameObject> build) { Engine.prefabBuilders[resourcesPath] = build; }
+
+		public static void LoadFirstScene(string name)
+		{
+			if (!Engine.scenes.ContainsKey(name))
+			{
+				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
+			Application.loadedLevelName = name;
+			Time.timeSinceLevelLoad = 0f;
+			Engine.BuildScene(name);
+		}
+
+		public static void Frame() { Engine.Frame(); }
+
+		public static void Run(float seconds)
+		{
+			float end = Time.realtimeSinceStartup + seconds - 1e-4f;
+			while (Time.realtimeSinceStartup < end) Engine.Frame();
+		}
+
+		public static void Tap(Vector2 screenPos)
+		{
+			int finger = Input.nextFingerId++;
+			Input.At(0).touches.Add(new Touch(finger, screenPos, TouchPhase.Began));
+			Input.At(1).touches.Add(new Touch(finger, screenPos, TouchPhase.Ended));
+		}
+
+		public static void Swipe(Vector2 from, Vector2 to)
+		{
+			const int moves = 5;
+			int finger = Input.nextFingerId++;
+			Input.At(0).touches.Add(new Touch(finger, from, TouchPhase.Began));
+			for (int i = 1; i <= moves; i++)
+				Input.At(i).touches.Add(new Touch(finger, Vector2.Lerp(from, to, i / (float)moves), TouchPhase.Moved));
+			Input.At(moves + 1).touches.Add(new Touch(finger, to, TouchPhase.Ended));
+		}
+
+		public static void PressKey(KeyCode key)
+		{
+			Input.At(0).down.Add(key);
+			Input.At(1).up.Add(key);
+		}
+
+		public static void SetMouseButton(int button, bool down) { Input.mouseRequested[button] = down; }
+
+		public static List<GameObject> AllGameObjects()
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in Engine.objects)
+				if (!go.destroyed) list.Add(go);
+			return list;
+		}
+	}
+}

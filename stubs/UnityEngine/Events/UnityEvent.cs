@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine's UnityEvent (headless build).
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public class UnityEvent
+	{
+		internal List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+
+		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+
+		public void RemoveAllListeners() { listeners.Clear(); }
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray()) call();
+		}
+	}
+}
