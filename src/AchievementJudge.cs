@@ -91,7 +91,7 @@ public class AchievementJudge : GameEntity {
 
 		// Min and Max are only range markers; a judge left with either one is treated as
 		// misconfigured and switched off.
-		if(achievementType == AchievementType.Min || achievementType == AchievementType.Max) {
+		if(achievementType == AchievementType.None || achievementType == AchievementType.Max) {
 			loge("HEY! GIVE ME AN ACHIEVEMENT TYPE: " + name);
 			Debug.Break();
 			deactivate();

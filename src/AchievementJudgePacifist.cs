@@ -30,7 +30,7 @@ public class AchievementJudgePacifist : AchievementJudge {
 		}
 
 		// Min and Max work as "any mode" wildcards and skip the mode check.
-		if(mode != ModeType.Min && mode != ModeType.Max) {
+		if(mode != ModeType.None && mode != ModeType.Max) {
 			if(modeData == null || modeData.type != mode) {
 				return;
 			}

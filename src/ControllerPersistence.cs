@@ -106,7 +106,7 @@ public class ControllerPersistence : ControllerBase
         foreach(ModeType modeType in System.Enum.GetValues(typeof(ModeType)))
         {
             // Unknown and Max are sentinels, not real entries, and are never stored.
-            if (modeType == ModeType.Unknown || modeType == ModeType.Max) continue;
+            if (modeType == ModeType.None || modeType == ModeType.Max) continue;
             result.modeBestScores[modeType] = 0;
             result.unlockedModes[modeType] = false;
             result.modePlayCount[modeType] = 0;
@@ -115,7 +115,7 @@ public class ControllerPersistence : ControllerBase
         result.unlockedModes[ModeType.Mode002_ReactorMode] = true;
         foreach(MechanicType mechanicType in System.Enum.GetValues(typeof(MechanicType)))
         {
-            if (mechanicType == MechanicType.Unknown || mechanicType == MechanicType.Max) continue;
+            if (mechanicType == MechanicType.None || mechanicType == MechanicType.Max) continue;
             result.kills[mechanicType] = 0;
             result.deaths[mechanicType] = 0;
             result.spawns[mechanicType] = 0;
@@ -130,7 +130,7 @@ public class ControllerPersistence : ControllerBase
         result.vibration = true;
         foreach(AchievementType type in System.Enum.GetValues(typeof(AchievementType)))
         {
-            if (type == AchievementType.Unknown || type == AchievementType.Max) continue;
+            if (type == AchievementType.None || type == AchievementType.Max) continue;
             result.achievementProgress[type] = 0;
         }
         return result;
@@ -141,7 +141,7 @@ public class ControllerPersistence : ControllerBase
         CEPersistenceData result = new CEPersistenceData();
         foreach(ModeType modeType in System.Enum.GetValues(typeof(ModeType)))
         {
-            if (modeType == ModeType.Unknown || modeType == ModeType.Max) continue;
+            if (modeType == ModeType.None || modeType == ModeType.Max) continue;
             result.modeBestScores[modeType] = PlayerPrefs.GetInt(MODE_SCORE_PREFIX + modeType, 0);
             // Booleans are stored as 0 or 1 ints; any nonzero value reads as true.
             result.unlockedModes[modeType] = PlayerPrefs.GetInt(MODE_UNLOCK_PREFIX + modeType, 0) != 0;
@@ -151,7 +151,7 @@ public class ControllerPersistence : ControllerBase
 
         foreach(MechanicType mechanicType in System.Enum.GetValues(typeof(MechanicType)))
         {
-            if (mechanicType == MechanicType.Unknown || mechanicType == MechanicType.Max) continue;
+            if (mechanicType == MechanicType.None || mechanicType == MechanicType.Max) continue;
             result.kills[mechanicType] = PlayerPrefs.GetInt(KILL_PREFIX + mechanicType, 0);
             result.deaths[mechanicType] = PlayerPrefs.GetInt(DEATH_PREFIX + mechanicType, 0);
             result.spawns[mechanicType] = PlayerPrefs.GetInt(SPAWNS_PREFIX + mechanicType, 0);
@@ -164,7 +164,7 @@ public class ControllerPersistence : ControllerBase
         result.vibration = PlayerPrefs.GetInt(VIBRATION, 1) != 0;
         foreach(AchievementType type in System.Enum.GetValues(typeof(AchievementType)))
         {
-            if (type == AchievementType.Unknown || type == AchievementType.Max) continue;
+            if (type == AchievementType.None || type == AchievementType.Max) continue;
             result.achievementProgress[type] = PlayerPrefs.GetInt(ACHIEVEMENT_PROGRESS_PREFIX + type, 0);
         }
 
@@ -207,7 +207,7 @@ public class ControllerPersistence : ControllerBase
         bool shouldSave = false;
         foreach(ModeType modeType in System.Enum.GetValues(typeof(ModeType)))
         {
-            if (modeType == ModeType.Unknown || modeType == ModeType.Max) continue;
+            if (modeType == ModeType.None || modeType == ModeType.Max) continue;
             // With no mirror every field is written; otherwise only the fields that changed, and
             // the mirror is updated so the next call skips them.
             if (savedData == null || savedData.modeBestScores[modeType] != data.modeBestScores[modeType])
@@ -243,7 +243,7 @@ public class ControllerPersistence : ControllerBase
 
         foreach(MechanicType mechanicType in System.Enum.GetValues(typeof(MechanicType)))
         {
-            if (mechanicType == MechanicType.Unknown || mechanicType == MechanicType.Max) continue;
+            if (mechanicType == MechanicType.None || mechanicType == MechanicType.Max) continue;
             if (savedData == null || savedData.kills[mechanicType] != data.kills[mechanicType])
             {
                 log("Setting kills count for: " + mechanicType + " = " + data.kills[mechanicType]);
@@ -308,7 +308,7 @@ public class ControllerPersistence : ControllerBase
         }
         foreach(AchievementType type in System.Enum.GetValues(typeof(AchievementType)))
         {
-            if (type == AchievementType.Unknown || type == AchievementType.Max) continue;
+            if (type == AchievementType.None || type == AchievementType.Max) continue;
             if (savedData == null || savedData.achievementProgress[type] != data.achievementProgress[type])
             {
                 PlayerPrefs.SetInt(ACHIEVEMENT_PROGRESS_PREFIX + type, data.achievementProgress[type]);

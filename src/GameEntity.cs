@@ -454,6 +454,27 @@ public class GameEntity : MessageBehaviour
 		
 		return awareness.getRandomPositionOffBounds(out p);
 	}
+	
+	/// <summary>
+	/// A random point on one of the four edges of the level bounds.
+	/// </summary>
+	protected bool getRandomPositionBoundary(out Vector3 p)
+	{
+		p = Vector3.zero;
+		
+		if(levelBounds == null || !levelBounds.valid)
+			return false;
+		
+		p.x = UnityEngine.Random.Range(levelBounds.min.x, levelBounds.max.x);
+		p.y = UnityEngine.Random.Range(levelBounds.min.y, levelBounds.max.y);
+		
+		if(RandomSelector.select(50.0f))
+			p.x = RandomSelector.select(50.0f) ? levelBounds.min.x : levelBounds.max.x;
+		else
+			p.y = RandomSelector.select(50.0f) ? levelBounds.min.y : levelBounds.max.y;
+		
+		return true;
+	}
     
     protected virtual void onModeDataChanged() { }
     protected virtual void onPersistenceDataChanged() { }
@@ -560,7 +581,7 @@ public class GameEntity : MessageBehaviour
         if(persistenceData == null)
             return true;
         
-        if(t == ModeType.Zen||t == ModeType.Max)
+        if(t == ModeType.None||t == ModeType.Max)
         {
             return true;
         }

@@ -185,7 +185,7 @@ public class WebPlayerReceiver : GameEntity {
 	}
 
 	void onFinishedRequest(WWW r){
-		if(r.error == null || r.error == String.Empty){
+		if(r.error == null || r.error == string.Empty){
 			Debug.Log("Finished uploading: \n" + r.text);
 		}else{
 			Debug.LogError(Application.absoluteURL + " : FAILURE IN HTTP REQUEST: " + r.error);

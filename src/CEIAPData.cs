@@ -1,0 +1,7 @@
+/// <summary>
+/// In-app purchase state.
+/// </summary>
+public class CEIAPData : ConvexEvent
+{
+	public bool fullVersionUnlocked;
+}
