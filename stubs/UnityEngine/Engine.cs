@@ -117,6 +117,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null) Wake(mb);
+				else if (c is ParticleSystem) ((ParticleSystem)c).Activated();
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 				if (child.gameObject.activeSelfValue && go.activeInHierarchy) Activate(child.gameObject);
@@ -480,6 +481,7 @@ namespace UnityEngine
 					{
 						MonoBehaviour mb = c as MonoBehaviour;
 						if ((object)mb != null) Wake(mb);
+						else if (c is ParticleSystem) ((ParticleSystem)c).Activated();
 					}
 				}
 			}
