@@ -109,8 +109,15 @@ public class LoadingScreenGUIController : GUIController
     }
     private void loadingStateEventListener(ConvexEvent e)
     {
-        // Each event replaces the stored state, so the totals always come from the latest event.
+        // An event without a task total keeps the totals of the one before, so pools filled after
+        // the last scene still raise the percentage.
+        CELoadingState lastState = loadingState;
         loadingState = e as CELoadingState;
+        if (lastState != null && loadingState.totalTasks == 0)
+        {
+            loadingState.tasksCompleted = lastState.tasksCompleted;
+            loadingState.totalTasks = lastState.totalTasks;
+        }
         if (loadingState.type == CELoadingState.Type.LoadingEnd)
         {
             loadedAllScenes = true;
