@@ -350,7 +350,9 @@ public class ControllerPersistence : ControllerBase
         // rebuilds and writes defaults.
         PlayerPrefs.DeleteAll();
         log("Cleared persistence");
+        CEAchievementUnlockData achievementUnlockData = data.achievementUnlockData;
         startupInitialize();
+        data.achievementUnlockData = achievementUnlockData;
         // Cleared after reinitialising so a reset does not bring back first-run behaviour; posting
         // the data makes saveData persist this flag.
         data.firstRun = false;
