@@ -7,7 +7,9 @@ namespace UnityEngine
 		float playStart;
 
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
+		float volumeValue = 1f;
+
+		public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 
