@@ -17,9 +17,10 @@ public class CEModeUnlockData : ConvexEvent
 	public ModePrice[] _modePrices = new ModePrice[0];
 
 	/// <summary>
-	/// Playable without the full version; by default the two modes that are always unlocked.
+	/// Playable without the full version; by default the modes of the overview's first page: the
+	/// two that are always unlocked and the main mode, which is unlocked with points.
 	/// </summary>
-	public ModeType[] _freeVersionModes = { ModeType.Mode002_ReactorMode, ModeType.Mode009_Rambler };
+	public ModeType[] _freeVersionModes = { ModeType.Mode002_ReactorMode, ModeType.Mode009_Rambler, ModeType.Mode001_MainMode };
 
 	public Dictionary<ModeType, int> modePrices = new Dictionary<ModeType, int>();
 

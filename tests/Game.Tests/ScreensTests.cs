@@ -88,7 +88,7 @@ namespace Game.Tests
 			Assert.Contains("BUTTON OptionsCoupon", back);
 		}
 
-		static readonly string[] BuyScript = { "wait 2", "tap 996 360", "wait 2", "show", "click ModeviewBuyButton", "wait 1", "show" };
+		static readonly string[] BuyScript = { "wait 2", "click OverviewNextPage", "wait 1.5", "tapon Mode003_SpikeCluster", "wait 2", "show", "click ModeviewBuyButton", "wait 1", "show" };
 
 		[Fact]
 		public void UnpaidPurchaseKeepsFullVersionLocked()
