@@ -44,12 +44,11 @@ namespace Host
 			return c;
 		}
 
-		static BoxCollider2D Box(GameObject go, float x, float y, bool trigger)
+		static void Box(GameObject go, float x, float y)
 		{
 			var b = Build.Add<BoxCollider2D>(go);
 			b.size = new Vector2(x, y);
-			b.isTrigger = trigger;
-			return b;
+			b.isTrigger = true;
 		}
 
 		static AudioSource Audio(string name, Transform parent, float length)
@@ -107,8 +106,7 @@ namespace Host
 			var tail = Build.Obj("RamTail", go.transform);
 			tail.transform.localPosition = new Vector3(0f, -0.5f, 0f);
 			Build.Add<MeshRenderer>(tail);
-			var thrust = Build.Obj<ParticleSystem>("Thrust", tail.transform);
-			thrust.playOnAwake = false;
+			Build.Obj<ParticleSystem>("Thrust", tail.transform);
 			return go;
 		}
 
@@ -164,10 +162,10 @@ namespace Host
 			var beam = Obj("LineScale", "fatalNoCollision", go.transform);
 			beam.transform.localPosition = new Vector3(-0.5f, 0f, 0f);
 			Build.Add<SpriteRenderer>(beam);
-			Box(beam, 1f, 0.2f, true);
+			Box(beam, 1f, 0.2f);
 			l.lineScale = beam;
 			Audio("LineActive", go.transform, 2f);
-			Build.Obj<ParticleSystem>("LineParticle", go.transform).playOnAwake = false;
+			Build.Obj<ParticleSystem>("LineParticle", go.transform);
 			return go;
 		}
 
@@ -197,7 +195,7 @@ namespace Host
 				var laser = Obj("Laser", "fatalNoCollision", arm.transform);
 				laser.transform.localPosition = new Vector3(3.5f, 0f, 0f);
 				Build.Add<SpriteRenderer>(laser);
-				Box(laser, 6f, 0.2f, true);
+				Box(laser, 6f, 0.2f);
 				var l = Build.Add<QuadronLaser>(laser);
 				l.warningBaseIntensity = 0.3f;
 				l.fryBaseIntensity = 1f;
@@ -227,8 +225,8 @@ namespace Host
 			s.activeSegmentSize = 0.15f;
 			s.preSpawnSoundFX = Sfx(SoundFXType.SpiralSpawn);
 			s.deathSoundFX = Sfx(SoundFXType.ExplosionLarge01);
-			Build.Obj<ParticleSystem>("Head", go.transform).playOnAwake = false;
-			Build.Obj<ParticleSystem>("Tail", go.transform).playOnAwake = false;
+			Build.Obj<ParticleSystem>("Head", go.transform);
+			Build.Obj<ParticleSystem>("Tail", go.transform);
 			const int count = 24;
 			for (int i = 0; i < count; i++)
 			{
@@ -237,7 +235,7 @@ namespace Host
 				var seg = Obj("Segment" + i.ToString("00"), "Spiral", go.transform);
 				seg.transform.localPosition = (a + b) * 0.5f;
 				seg.transform.localRotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
-				Box(seg, d.magnitude, 0.3f, true);
+				Box(seg, d.magnitude, 0.3f);
 				var segment = Build.Add<SpiralSegment>(seg);
 				segment.startValue = t0;
 				segment.stopValue = t1;
@@ -281,7 +279,7 @@ namespace Host
 		{
 			var go = Obj("Detonator", "Detonator");
 			Build.Add<SpriteRenderer>(go);
-			Build.Add<ParticleSystem>(go).playOnAwake = false;
+			Build.Add<ParticleSystem>(go);
 			Circle(go, 0.4f, true);
 			var d = Build.Add<global::Detonator>(go);
 			Durations(d, 0f, 1f, -1f, -1f, 0.5f, 0.5f);

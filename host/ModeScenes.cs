@@ -62,12 +62,10 @@ namespace Host
 		static void SpikeCluster()
 		{
 			Mode(ModeType.Mode003_SpikeCluster, BackgroundType.BG6edro, 0, TimeMode.CountUp, 0f, 5);
-			var spikes = Channel(Build.Obj("Spawning").transform, "SpikeClusters", MechanicType.Spike, Position.OffBounds, 5f, 7f, 2f, 5, 7);
+			var spikes = Channel(Build.Obj("Spawning").transform, "SpikeClusters", MechanicType.Spike, Position.OffBounds, 5f, 7f, 2f, 4, 6);
 			spikes.spawnClusters = true;
 			spikes.clusterRadius = 0.7f;
-			spikes.raiseQuantity = new Vector2(2f, 2f);
-			spikes.raiseQuantityEvery = 2;
-			spikes.quantityLimit = new Vector2(19f, 19f);
+			RaiseQuantity(spikes, 2, 8);
 		}
 
 		static void Lines()
@@ -126,7 +124,7 @@ namespace Host
 
 		/// <summary>The parts every mode scene has: its controller and data, the player, the camera and the walls.</summary>
 		static ModeController Mode(ModeType type, BackgroundType background, int lives, TimeMode timeMode = TimeMode.None,
-			float duration = 0f, int rewardPerSecond = 0, int extraLifeScore = 0, int extraLifeScoreDelta = 0)
+			float duration = 0f, int rewardPerSecond = 0, int extraLifeScore = 0, int extraLifeScoreDelta = 0, float levelSize = LevelSize)
 		{
 			var mode = Build.Obj<ModeController>("ModeController");
 			mode.data.type = type;
@@ -140,7 +138,7 @@ namespace Host
 			Build.Obj<Mechanic00_Cyclos_Controller>("Mechanic00_Cyclos");
 			Player();
 			ModeCamera();
-			Walls(LevelSize);
+			Walls(levelSize);
 			return mode;
 		}
 

@@ -8,12 +8,12 @@ namespace Host
 	{
 		/// <summary>
 		/// Mode000_Tutorial: the bubbles in order (switch, move inside a circle, collect dots, kill
-		/// the dummies, time limit), the two circles, the two dummies, a ring of dots and the
+		/// the dummies, time limit), the two circles, the two dummies, two rows of dots and the
 		/// scrolling tutorial background.
 		/// </summary>
 		static void Tutorial()
 		{
-			Mode(ModeType.Mode000_Tutorial, BackgroundType.BG12edro, 0);
+			Mode(ModeType.Mode000_Tutorial, BackgroundType.BG12edro, 0, levelSize: 20f);
 
 			var camera = GameObject.Find("ModeCamera").transform;
 			var background = Build.Obj("TutorialBackground", camera);
@@ -34,7 +34,9 @@ namespace Host
 				TutorialType.EnableEnemies, TutorialType.DisableEnemies);
 			Bubble<TutorialBubbleTimeLimit>(t, "BubbleTimeLimit", "Some modes have a time limit: collect clocks for more time",
 				TutorialType.None, TutorialType.None).waitSeconds = 3f;
-			Build.GameButton("TutorialSkip", canvas.transform, GameButtonType.TutorialSkip);
+			var skip = Build.GameButton("TutorialSkip", canvas.transform, GameButtonType.TutorialSkip);
+			Build.Place(skip.transform, 560f, -300f);
+			Build.Label("TutorialSkipLabel", skip.transform, "Skip");
 
 			var circle = Build.Obj<TutorialCircle>("TutorialCircle");
 			circle.cyclosOffset = new Vector3(7f, 0f, 0f);
@@ -46,14 +48,12 @@ namespace Host
 			Dummy("TutorialEnemy1", new Vector3(2.5f, 0f, 0f));
 			Dummy("TutorialEnemy2", new Vector3(-2.5f, 0f, 0f));
 
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < 10; i++)
 			{
 				var dot = MechanicPrefabs.Collectable<Dot>("Dot" + i, SoundFXType.CollectDot, string.Empty);
-				float a = i * Mathf.PI / 4f;
-				dot.transform.position = new Vector3(5f * Mathf.Cos(a), 5f * Mathf.Sin(a), 0f);
+				dot.transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 6f : -6f, 0f);
 				var d = dot.GetComponent<Dot>();
 				d.aliveDuration = -1f;
-				d.preDyingDuration = -1f;
 				d.travelSpeed = Vector2.zero;
 			}
 		}
@@ -61,6 +61,7 @@ namespace Host
 		static T Bubble<T>(Transform parent, string name, string text, TutorialType enter, TutorialType exit) where T : TutorialBubble
 		{
 			var go = Build.Ui(name, parent);
+			Build.Place(go.transform, 0f, 200f, 600f, 120f);
 			Build.Add<CanvasGroup>(go);
 			Build.Label("Text", go.transform, text);
 			Build.Ui<Image>("Tick", go.transform);
@@ -73,7 +74,6 @@ namespace Host
 		static void Dummy(string name, Vector3 offset)
 		{
 			var go = MechanicPrefabs.Obj(name, "TutorialEnemy");
-			go.transform.position = new Vector3(0f, -30f, 0f);
 			Build.Add<SpriteRenderer>(go);
 			MechanicPrefabs.Circle(go, 0.4f, true);
 			Build.Add<TutorialEnemy>(go).cyclosOffset = offset;
