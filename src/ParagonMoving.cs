@@ -226,18 +226,12 @@ public class ParagonMoving : Paragon {
 		}
 	}
 
-	/// <summary>
-	/// Clearing the force here means enterDecelerate normalizes a zero vector and braking applies
-	/// no force.
-	/// </summary>
 	private void leaveAccelerate() {
-		forceToApply = Vector3.zero;
 	}
 
 
 	/// <summary>
-	/// Reverses the direction of the charge force. It must run while forceToApply still holds that
-	/// force, and relies on leaveAccelerate clearing only later.
+	/// Reverses the direction of the charge force, which forceToApply still holds.
 	/// </summary>
 	private void enterDecelerate() {
 		forceToApply = forceToApply.normalized;
