@@ -25,7 +25,8 @@ public class GameEntity : MessageBehaviour
     protected CEIAPData IAPData;
 
 	/// <summary>
-	/// Reads 0 until persistence data has arrived, so sounds stay silent rather than failing.
+	/// The stored level 0..3 as a volume 0..1, as the sound controller applies it. Reads 0 until
+	/// persistence data has arrived, so sounds stay silent rather than failing.
 	/// </summary>
 	protected float sfxVolume
 	{
@@ -33,7 +34,7 @@ public class GameEntity : MessageBehaviour
 		{
 			if(persistenceData == null)
 				return 0.0f;
-			return persistenceData.sfxVolume;
+			return Mathf.Clamp01(persistenceData.sfxVolume / 3.0f);
 		}
 	}
 

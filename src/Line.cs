@@ -117,7 +117,7 @@ public class Line : Spawnable
 		} else if (stoppedAudioForPause) {
 			if (persistenceData != null) {
 				stoppedAudioForPause = false;
-				audioSource.volume = (float)persistenceData.sfxVolume;	
+				audioSource.volume = sfxVolume;	
 			}
 		}
 
