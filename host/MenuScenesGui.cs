@@ -56,6 +56,9 @@ namespace Host
 			var doubleScore = Label<LabelDoubleScore>("LabelDoubleScore", t, "", 0f, 200f);
 			doubleScore.targetTransform = Marker("DoubleScoreTarget", t, 0f, 320f);
 
+			Label<LabelFPS>("LabelFPS", t, "", 560f, -320f);
+			Label<LabelTimer>("LabelTimer", t, "", -560f, -320f);
+
 			var pause = Button(GameButtonType.InGamePause, t, "Pause", 560f, 300f);
 			pause.name = "pauseButton";
 			Build.Add<PauseButton>(pause);
