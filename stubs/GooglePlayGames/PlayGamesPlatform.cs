@@ -41,10 +41,8 @@ namespace GooglePlayGames
 			user.Authenticate(callback);
 		}
 
-		/// <summary>
-		/// Every id is known: an achievement not seen before is hidden, locked and incremental
-		/// with 100 steps, so steps follow the progress percentage.
-		/// </summary>
+		// Every id is known: an achievement not seen before is hidden, locked and incremental
+		// with 100 steps, so steps follow the progress percentage.
 		public Achievement GetAchievement(string achievementID)
 		{
 			Achievement a;
@@ -78,9 +76,7 @@ namespace GooglePlayGames
 			}
 		}
 
-		/// <summary>
-		/// Progress is a percentage; 100 or more unlocks the achievement.
-		/// </summary>
+		// Progress is a percentage; 100 or more unlocks the achievement.
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			if (SignedIn(callback))
@@ -91,9 +87,7 @@ namespace GooglePlayGames
 			}
 		}
 
-		/// <summary>
-		/// A leaderboard keeps the best score reported to it.
-		/// </summary>
+		// A leaderboard keeps the best score reported to it.
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			if (SignedIn(callback))
@@ -107,11 +101,8 @@ namespace GooglePlayGames
 
 		public void ShowAchievementsUI()
 		{
-			if (!user.authenticated)
-			{
-				Debug.Log("GooglePlay: not signed in, no achievements UI");
+			if (!Shows("achievements"))
 				return;
-			}
 			Debug.Log("GooglePlay achievements UI (" + achievements.Count + ")");
 			foreach (Achievement a in achievements.Values)
 				Debug.Log("  " + a);
@@ -119,11 +110,8 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI()
 		{
-			if (!user.authenticated)
-			{
-				Debug.Log("GooglePlay: not signed in, no leaderboards UI");
+			if (!Shows("leaderboards"))
 				return;
-			}
 			Debug.Log("GooglePlay leaderboards UI (" + scores.Count + ")");
 			foreach (KeyValuePair<string, long> s in scores)
 				Debug.Log("  " + s.Key + ": " + s.Value);
@@ -131,11 +119,8 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
-			if (!user.authenticated)
-			{
-				Debug.Log("GooglePlay: not signed in, no leaderboard UI");
+			if (!Shows("leaderboard"))
 				return;
-			}
 			long best;
 			Debug.Log("GooglePlay leaderboard UI " + leaderboardId + ": " +
 				(scores.TryGetValue(leaderboardId, out best) ? best.ToString() : "no score"));
@@ -159,6 +144,14 @@ namespace GooglePlayGames
 				a.IsUnlocked = true;
 				a.IsRevealed = true;
 			}
+		}
+
+		bool Shows(string ui)
+		{
+			if (user.authenticated)
+				return true;
+			Debug.Log("GooglePlay: not signed in, no " + ui + " UI");
+			return false;
 		}
 
 		bool SignedIn(Action<bool> callback)

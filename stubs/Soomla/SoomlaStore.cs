@@ -10,9 +10,6 @@ namespace Soomla.Store
 	{
 		internal static Dictionary<string, VirtualGood> goods = new Dictionary<string, VirtualGood>();
 
-		/// <summary>
-		/// Starts an empty in-memory inventory holding the given goods.
-		/// </summary>
 		public static void Initialize(IStoreAssets storeAssets)
 		{
 			goods.Clear();
@@ -46,21 +43,13 @@ namespace Soomla.Store
 
 	public static class StoreEvents
 	{
-		/// <summary>
-		/// A completed purchase: the item and the developer payload.
-		/// </summary>
 		public static Action<VirtualGood, string> OnItemPurchased = delegate { };
 	}
 
-	/// <summary>
-	/// For tests only: nothing in the game or the host calls it.
-	/// </summary>
+	// For tests only (nothing in the game or the host calls it): completes a purchase of a known
+	// item as if it had been paid; its balance becomes 1 and StoreEvents.OnItemPurchased is raised.
 	public static class SoomlaTestSupport
 	{
-		/// <summary>
-		/// Completes a purchase of a known item as if it had been paid: its balance becomes 1 and
-		/// StoreEvents.OnItemPurchased is raised.
-		/// </summary>
 		public static void CompletePurchase(string itemId)
 		{
 			VirtualGood good = SoomlaStore.goods[itemId];

@@ -18,29 +18,16 @@ namespace Soomla.Store
 
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public string ProductId;
-		public double Price;
-
-		public PurchaseWithMarket(string productId, double price)
-		{
-			ProductId = productId;
-			Price = price;
-		}
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 
 	public abstract class VirtualGood
 	{
-		public string Name;
-		public string Description;
 		public string ItemId;
-		public PurchaseType PurchaseType;
 
 		protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType)
 		{
-			Name = name;
-			Description = description;
 			ItemId = itemId;
-			PurchaseType = purchaseType;
 		}
 	}
 
@@ -54,14 +41,7 @@ namespace Soomla.Store
 
 	public class VirtualCategory
 	{
-		public string Name;
-		public List<string> GoodItemIds;
-
-		public VirtualCategory(string name, List<string> goodItemIds)
-		{
-			Name = name;
-			GoodItemIds = goodItemIds;
-		}
+		public VirtualCategory(string name, List<string> goodItemIds) { }
 	}
 
 	public class VirtualCurrency

@@ -32,7 +32,6 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			EngineHost.OpenedURLs.Add(url);
 			EngineHost.Out.WriteLine("OPEN URL " + url);
 		}
 

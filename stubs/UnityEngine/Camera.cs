@@ -6,7 +6,6 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
 
 		float fixedAspect;
 
@@ -17,14 +16,6 @@ namespace UnityEngine
 
 		public Rect pixelRect {
 			get { return new Rect(0f, 0f, Screen.width, Screen.height); }
-		}
-
-		public static Camera main {
-			get {
-				foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
-					if (c.enabled && c.CompareTag("MainCamera")) return c;
-				return null;
-			}
 		}
 
 		float halfHeight(float depth)
@@ -62,7 +53,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, 0.3f));
 			return new Ray(near, orthographic ? transform.forward : near - transform.position);
 		}
 	}

@@ -4,7 +4,5 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Component
 	{
 		public float alpha { get; set; } = 1f;
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }

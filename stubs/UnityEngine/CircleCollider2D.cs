@@ -4,12 +4,11 @@ namespace UnityEngine
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius { get; set; } = 0.5f;
-		public Vector2 center { get; set; }
 
 		internal override Physics2D.Shape shape {
 			get {
 				Vector3 s = transform.lossyScale;
-				return Physics2D.Shape.Circle(Physics2D.WorldPoint(transform, center), radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Abs(s.y)));
+				return Physics2D.Shape.Circle(transform.position, radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Abs(s.y)));
 			}
 		}
 	}

@@ -1,6 +1,4 @@
 // Stands in for the Unity engine's UnityEngine.Component (headless, for running the game without Unity).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -13,8 +11,6 @@ namespace UnityEngine
 
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-		public bool CompareTag(string tag) { return owner.tag == tag; }
-
 		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
 
 		public Collider2D collider2D { get { return owner.GetComponent<Collider2D>(); } }
@@ -26,8 +22,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return owner.GetComponent<AudioSource>(); } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 

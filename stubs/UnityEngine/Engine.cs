@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		sealed class Messages
 		{
-			internal MethodInfo Awake, OnEnable, OnDisable, Start, Update, LateUpdate, FixedUpdate, OnDestroy;
+			internal MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDestroy;
 		}
 
 		const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -110,48 +110,41 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Activate(GameObject go)
+		static void WakeComponents(GameObject go)
 		{
-			if (Deferred(go)) return;
 			foreach (Component c in go.components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null) Wake(mb);
-				else if (c is ParticleSystem) ((ParticleSystem)c).Activated();
+				else if (c is ParticleSystem) ((ParticleSystem)c).PlaySelf();
 			}
+		}
+
+		internal static void Activate(GameObject go)
+		{
+			if (Deferred(go)) return;
+			WakeComponents(go);
 			foreach (Transform child in go.transform.children.ToArray())
 				if (child.gameObject.activeSelfValue && go.activeInHierarchy) Activate(child.gameObject);
 		}
 
 		internal static void Deactivate(GameObject go)
 		{
-			foreach (Component c in go.components.ToArray())
+			foreach (Component c in go.components)
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb == null) continue;
 				StopCoroutines(mb);
-				if (!mb.onEnableCalled) continue;
 				mb.onEnableCalled = false;
-				Call(mb, MessagesOf(mb.GetType()).OnDisable, null);
 			}
-			foreach (Transform child in go.transform.children.ToArray())
+			foreach (Transform child in go.transform.children)
 				if (child.gameObject.activeSelfValue) Deactivate(child.gameObject);
 		}
 
 		internal static void EnabledChanged(MonoBehaviour mb)
 		{
-			GameObject go = mb.owner;
-			if (!mb.awoken || mb.destroyed || Deferred(go) || !go.activeInHierarchy) return;
-			if (mb.enabledValue && !mb.onEnableCalled)
-			{
-				mb.onEnableCalled = true;
-				Call(mb, MessagesOf(mb.GetType()).OnEnable, null);
-			}
-			else if (!mb.enabledValue && mb.onEnableCalled)
-			{
-				mb.onEnableCalled = false;
-				Call(mb, MessagesOf(mb.GetType()).OnDisable, null);
-			}
+			if (!mb.enabledValue) mb.onEnableCalled = false;
+			else if (mb.awoken) Wake(mb);
 		}
 
 		static void EnsureStarted(MonoBehaviour mb)
@@ -197,7 +190,6 @@ namespace UnityEngine
 			{
 				Awake = FindMessage(t, "Awake"),
 				OnEnable = FindMessage(t, "OnEnable"),
-				OnDisable = FindMessage(t, "OnDisable"),
 				Start = FindMessage(t, "Start"),
 				Update = FindMessage(t, "Update"),
 				LateUpdate = FindMessage(t, "LateUpdate"),
@@ -208,9 +200,9 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static bool Call(MonoBehaviour mb, MethodInfo method, object arg)
+		internal static void Call(MonoBehaviour mb, MethodInfo method, object arg)
 		{
-			if (method == null) return false;
+			if (method == null) return;
 			try
 			{
 				method.Invoke(mb, method.GetParameters().Length == 0 ? null : new[] { arg });
@@ -219,7 +211,6 @@ namespace UnityEngine
 			{
 				LogException(e.InnerException);
 			}
-			return true;
 		}
 
 		internal static void LogException(Exception e)
@@ -390,14 +381,9 @@ namespace UnityEngine
 
 		static void Retire(MonoBehaviour mb)
 		{
-			Messages m = MessagesOf(mb.GetType());
-			if (mb.onEnableCalled)
-			{
-				mb.onEnableCalled = false;
-				Call(mb, m.OnDisable, null);
-			}
+			mb.onEnableCalled = false;
 			StopCoroutines(mb);
-			if (mb.awoken) Call(mb, m.OnDestroy, null);
+			if (mb.awoken) Call(mb, MessagesOf(mb.GetType()).OnDestroy, null);
 		}
 
 		static void DestroyGameObject(GameObject go)
@@ -431,13 +417,16 @@ namespace UnityEngine
 			pendingLoads.Add(new LoadRequest { name = name, additive = additive, operation = operation });
 		}
 
+		internal static bool SceneKnown(string name)
+		{
+			if (scenes.ContainsKey(name)) return true;
+			Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+			return false;
+		}
+
 		static void Load(LoadRequest r)
 		{
-			if (!scenes.ContainsKey(r.name))
-			{
-				Debug.LogError("Level '" + r.name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-			}
-			else
+			if (SceneKnown(r.name))
 			{
 				if (!r.additive)
 				{
@@ -475,15 +464,7 @@ namespace UnityEngine
 			if (!prefab)
 			{
 				foreach (GameObject go in b.created.ToArray())
-				{
-					if (go.destroyed || !go.activeInHierarchy) continue;
-					foreach (Component c in go.components.ToArray())
-					{
-						MonoBehaviour mb = c as MonoBehaviour;
-						if ((object)mb != null) Wake(mb);
-						else if (c is ParticleSystem) ((ParticleSystem)c).Activated();
-					}
-				}
+					if (!go.destroyed && go.activeInHierarchy) WakeComponents(go);
 			}
 			return result;
 		}
@@ -554,14 +535,17 @@ namespace UnityEngine
 			Behaviour b = source as Behaviour;
 			if ((object)b != null) ((Behaviour)target).enabledValue = b.enabledValue;
 			for (Type t = source.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				CopyDeclaredFields(t, source, target, map, 0);
+		}
+
+		static void CopyDeclaredFields(Type t, object source, object target, Dictionary<Object, Object> map, int depth)
+		{
+			bool engine = t.Assembly == typeof(Object).Assembly;
+			foreach (FieldInfo f in t.GetFields(Declared))
 			{
-				bool engine = t.Assembly == typeof(Object).Assembly;
-				foreach (FieldInfo f in t.GetFields(Declared))
-				{
-					object value;
-					bool copied = TryCopy(f.GetValue(source), map, 0, out value);
-					if (engine || (copied && f.IsPublic && !f.IsNotSerialized && !f.IsInitOnly)) f.SetValue(target, value);
-				}
+				object value;
+				bool copied = TryCopy(f.GetValue(source), map, depth, out value);
+				if (engine || (copied && f.IsPublic && !f.IsNotSerialized && !f.IsInitOnly)) f.SetValue(target, value);
 			}
 		}
 
@@ -606,15 +590,7 @@ namespace UnityEngine
 			object clone = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t);
 			for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
-			{
-				bool engine = k.Assembly == typeof(Object).Assembly;
-				foreach (FieldInfo f in k.GetFields(Declared))
-				{
-					object v;
-					bool copied = TryCopy(f.GetValue(value), map, depth + 1, out v);
-					if (engine || (copied && f.IsPublic && !f.IsNotSerialized && !f.IsInitOnly)) f.SetValue(clone, v);
-				}
-			}
+				CopyDeclaredFields(k, value, clone, map, depth + 1);
 			result = clone;
 			return true;
 		}

@@ -13,10 +13,6 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; set; }
 
-		public static List<string> OpenedURLs { get; } = new List<string>();
-
-		public static int VibrateCount { get; set; }
-
 		public static string PlayerPrefsPath
 		{
 			get { return prefsPath; }
@@ -35,8 +31,6 @@ namespace UnityEngine
 			Screen.width = 1280;
 			Screen.height = 720;
 			QuitRequested = false;
-			OpenedURLs.Clear();
-			VibrateCount = 0;
 			PlayerPrefs.Load(prefsPath);
 		}
 
@@ -46,11 +40,7 @@ namespace UnityEngine
 
 		public static void LoadFirstScene(string name)
 		{
-			if (!Engine.scenes.ContainsKey(name))
-			{
-				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
+			if (!Engine.SceneKnown(name)) return;
 			Application.loadedLevelName = name;
 			Time.timeSinceLevelLoad = 0f;
 			Engine.BuildScene(name);
@@ -84,10 +74,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			Input.At(0).down.Add(key);
-			Input.At(1).up.Add(key);
 		}
-
-		public static void SetMouseButton(int button, bool down) { Input.mouseRequested[button] = down; }
 
 		public static List<GameObject> AllGameObjects()
 		{

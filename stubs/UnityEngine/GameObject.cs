@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal bool isTemplate;
 		internal Engine.Build pendingBuild;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, new Type[0]) { }
 
 		public GameObject(string name, params Type[] components)
@@ -34,8 +32,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 
 		public string tag { get; set; } = "Untagged";
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public bool activeSelf { get { return activeSelfValue; } }
 
@@ -144,24 +140,15 @@ namespace UnityEngine
 				child.gameObject.CollectInChildren(list, includeInactive);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
-			if (activeInHierarchy)
+			if (!activeInHierarchy) return;
+			foreach (Component c in components.ToArray())
 			{
-				foreach (Component c in components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if ((object)mb == null || mb.destroyed || !mb.enabled) continue;
-					received |= Engine.Call(mb, Engine.FindMessage(mb.GetType(), methodName), value);
-				}
+				MonoBehaviour mb = c as MonoBehaviour;
+				if ((object)mb == null || mb.destroyed || !mb.enabled) continue;
+				Engine.Call(mb, Engine.FindMessage(mb.GetType(), methodName), value);
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)

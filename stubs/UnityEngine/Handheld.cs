@@ -3,10 +3,6 @@ namespace UnityEngine
 {
 	public static class Handheld
 	{
-		public static void Vibrate()
-		{
-			EngineHost.VibrateCount++;
-			EngineHost.Out.WriteLine("VIBRATE");
-		}
+		public static void Vibrate() { EngineHost.Out.WriteLine("VIBRATE"); }
 	}
 }

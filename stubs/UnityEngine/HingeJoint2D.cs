@@ -10,7 +10,7 @@ namespace UnityEngine
 		{
 			Rigidbody2D a = GetComponent<Rigidbody2D>(), b = connectedBody;
 			if (a == null || b == null) return;
-			float wa = a.isKinematic ? 0f : a.mass, wb = b.isKinematic ? 0f : b.mass;
+			float wa = a.isKinematic ? 0f : 1f, wb = b.isKinematic ? 0f : 1f;
 			if (wa + wb == 0f) return;
 			Vector2 pa = Physics2D.WorldPoint(transform, anchor), pb = Physics2D.WorldPoint(b.transform, connectedAnchor);
 			float ka = wb == 0f ? 1f : wa == 0f ? 0f : wb / (wa + wb), kb = 1f - ka;

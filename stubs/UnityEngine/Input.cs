@@ -9,37 +9,20 @@ namespace UnityEngine
 		{
 			internal readonly List<Touch> touches = new List<Touch>();
 			internal readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-			internal readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		}
 
 		static readonly List<FrameInput> schedule = new List<FrameInput>();
 		static FrameInput current = new FrameInput();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-		internal static readonly bool[] mouseRequested = new bool[3];
-		static readonly bool[] mouseHeld = new bool[3];
-		static readonly bool[] mouseDown = new bool[3];
-		static readonly bool[] mouseUp = new bool[3];
 		internal static int nextFingerId;
 
 		public static Touch[] touches { get { return current.touches.ToArray(); } }
 
-		public static int touchCount { get { return current.touches.Count; } }
-
-		public static Touch GetTouch(int index) { return current.touches[index]; }
-
-		public static Vector3 mousePosition { get; private set; }
-
 		public static bool GetKeyDown(KeyCode key) { return current.down.Contains(key); }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-
-		public static bool GetKeyUp(KeyCode key) { return current.up.Contains(key); }
-
-		public static bool GetMouseButton(int button) { return mouseHeld[button]; }
-
-		public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
-
-		public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
+		public static bool GetMouseButton(int button)
+		{
+			return button == 0 && current.touches.Exists(t => t.phase != TouchPhase.Ended);
+		}
 
 		internal static FrameInput At(int offset)
 		{
@@ -55,28 +38,12 @@ namespace UnityEngine
 				schedule.RemoveAt(0);
 			}
 			else current = new FrameInput();
-			held.UnionWith(current.down);
-			held.ExceptWith(current.up);
-			bool touching = false;
-			foreach (Touch t in current.touches)
-				if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled) touching = true;
-			if (current.touches.Count > 0) mousePosition = current.touches[0].position;
-			for (int b = 0; b < 3; b++)
-			{
-				bool now = mouseRequested[b] || (b == 0 && touching);
-				mouseDown[b] = now && !mouseHeld[b];
-				mouseUp[b] = !now && mouseHeld[b];
-				mouseHeld[b] = now;
-			}
 		}
 
 		internal static void Reset()
 		{
 			schedule.Clear();
 			current = new FrameInput();
-			held.Clear();
-			for (int b = 0; b < 3; b++) mouseRequested[b] = mouseHeld[b] = mouseDown[b] = mouseUp[b] = false;
-			mousePosition = Vector3.zero;
 			nextFingerId = 0;
 		}
 	}

@@ -5,9 +5,6 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int nextInstanceID = 1;
-
-		readonly int instanceID = nextInstanceID++;
 		string objectName = "";
 		internal bool destroyed;
 
@@ -17,9 +14,7 @@ namespace UnityEngine
 			set { Component c = this as Component; if ((object)c != null) c.gameObject.objectName = value; else objectName = value; }
 		}
 
-		public int GetInstanceID() { return instanceID; }
-
-		public override int GetHashCode() { return instanceID; }
+		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public override bool Equals(object other) { return other == null ? destroyed : ReferenceEquals(this, other); }
 
@@ -36,22 +31,9 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static implicit operator bool(Object o) { return !IsNull(o); }
-
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object clone = Engine.Instantiate(original);
-			Transform t = Engine.GameObjectOf(clone).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return clone;
-		}
-
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.pendingDestroys.Add(obj); }
-
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float duration { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
 		public bool loop { get; set; } = true;
-		public bool playOnAwake { get; set; } = true;
 		public bool enableEmission { get; set; } = true;
 
 		public void Play()
@@ -20,12 +19,7 @@ namespace UnityEngine
 			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.PlaySelf();
 		}
 
-		internal void Activated()
-		{
-			if (playOnAwake) PlaySelf();
-		}
-
-		void PlaySelf()
+		internal void PlaySelf()
 		{
 			played = playing = true;
 			playStart = Time.time;

@@ -12,7 +12,7 @@ namespace UnityEngine
 				if ((layerMask & (1 << c.gameObject.layer)) == 0 || !c.Raycast(ray, out d) || d > maxDistance) continue;
 				if (found && d >= hitInfo.distance) continue;
 				found = true;
-				hitInfo = new RaycastHit(c, d, ray.GetPoint(d));
+				hitInfo = new RaycastHit(c, d);
 			}
 			return found;
 		}

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchoredPosition
 		{
@@ -14,7 +13,7 @@ namespace UnityEngine
 
 		public void GetWorldCorners(Vector3[] fourCornersArray)
 		{
-			float x0 = -pivot.x * sizeDelta.x, y0 = -pivot.y * sizeDelta.y;
+			float x0 = -0.5f * sizeDelta.x, y0 = -0.5f * sizeDelta.y;
 			float x1 = x0 + sizeDelta.x, y1 = y0 + sizeDelta.y;
 			fourCornersArray[0] = TransformPoint(new Vector3(x0, y0, 0f));
 			fourCornersArray[1] = TransformPoint(new Vector3(x0, y1, 0f));
@@ -28,7 +27,6 @@ namespace UnityEngine
 			RectTransform r = source as RectTransform;
 			if ((object)r == null) return;
 			sizeDelta = r.sizeDelta;
-			pivot = r.pivot;
 		}
 	}
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
-		public Material sharedMaterial { get { return _material; } set { _material = value; } }
-
 		public Material material
 		{
 			get

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public Vector2 velocity { get; set; }
 		public float angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
-		public float mass { get; set; } = 1f;
 
 		Vector2 force;
 		Vector2 moveTarget;
@@ -35,7 +34,7 @@ namespace UnityEngine
 				moving = false;
 				Place(moveTarget);
 			} else {
-				if (!isKinematic) velocity = new Vector2(velocity.x + force.x * dt / mass, velocity.y + force.y * dt / mass);
+				if (!isKinematic) velocity = new Vector2(velocity.x + force.x * dt, velocity.y + force.y * dt);
 				if (velocity.x != 0f || velocity.y != 0f) Place(new Vector2(p.x + velocity.x * dt, p.y + velocity.y * dt));
 			}
 			force = new Vector2(0f, 0f);

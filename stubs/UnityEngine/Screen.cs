@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static bool autorotateToPortraitUpsideDown { get; set; }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static ScreenOrientation orientation { get; set; }
+		public static int sleepTimeout { get; set; }
 	}
 }

@@ -4,12 +4,10 @@ namespace UnityEngine
 	public class SphereCollider : Collider
 	{
 		public float radius { get; set; } = 0.5f;
-		public Vector3 center { get; set; }
 
 		internal override bool Raycast(Ray ray, out float distance)
 		{
-			Vector3 s = transform.lossyScale, c = center;
-			Vector3 w = transform.position + transform.right * (c.x * s.x) + transform.up * (c.y * s.y) + transform.forward * (c.z * s.z);
+			Vector3 s = transform.lossyScale, w = transform.position;
 			float r = radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Max(System.Math.Abs(s.y), System.Math.Abs(s.z)));
 			Vector3 o = ray.origin - w, d = ray.direction;
 			float b = Vector3.Dot(o, d), q = Vector3.Dot(o, o) - r * r, disc = b * b - q;

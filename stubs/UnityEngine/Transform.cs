@@ -71,8 +71,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p != null && p.IsChildOf(this)) return;

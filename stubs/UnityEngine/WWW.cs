@@ -7,19 +7,14 @@ namespace UnityEngine
 	{
 		readonly int startFrame;
 
-		public WWW(string url) : this(url, null) { }
-
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			startFrame = Time.frameCount;
-			StringBuilder line = new StringBuilder(form == null ? "WWW GET " : "WWW POST ").Append(url);
-			if (form != null)
-				foreach (var field in form.fields) line.Append(' ').Append(field.Key).Append('=').Append(field.Value);
+			StringBuilder line = new StringBuilder("WWW POST ").Append(url);
+			foreach (var field in form.fields) line.Append(' ').Append(field.Key).Append('=').Append(field.Value);
 			EngineHost.Out.WriteLine(line.ToString());
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return Time.frameCount > startFrame; } }
 		public string error { get { return null; } }
 		public string text { get { return ""; } }

@@ -5,13 +5,9 @@ namespace UnityEngine.Events
 {
 	public class UnityEvent
 	{
-		internal List<UnityAction> listeners = new List<UnityAction>();
+		List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke()
 		{

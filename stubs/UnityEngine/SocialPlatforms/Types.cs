@@ -3,19 +3,11 @@ namespace UnityEngine.SocialPlatforms
 {
 	public struct Range
 	{
-		public int from;
-		public int count;
-
-		public Range(int fromValue, int valueCount)
-		{
-			from = fromValue;
-			count = valueCount;
-		}
 	}
 
-	public enum TimeScope { Today, Week, AllTime }
+	public enum TimeScope { }
 
-	public enum UserScope { Global, FriendsOnly }
+	public enum UserScope { }
 
-	public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
+	public enum UserState { Online = 0, Offline = 3, Playing = 4 }
 }

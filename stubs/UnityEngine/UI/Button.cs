@@ -7,23 +7,8 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent
 		{
-			internal Button owner;
 		}
 
-		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-		public ButtonClickedEvent onClick
-		{
-			get
-			{
-				if (!ReferenceEquals(m_OnClick.owner, this))
-				{
-					ButtonClickedEvent e = new ButtonClickedEvent { owner = this };
-					e.listeners.AddRange(m_OnClick.listeners);
-					m_OnClick = e;
-				}
-				return m_OnClick;
-			}
-		}
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 }
