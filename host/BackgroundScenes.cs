@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Host
@@ -11,13 +10,8 @@ namespace Host
 	{
 		public static void Register()
 		{
-			foreach (BackgroundType type in Enum.GetValues(typeof(BackgroundType)))
-			{
-				if (type == BackgroundType.None || type == BackgroundType.Max)
-					continue;
-				BackgroundType t = type;
-				EngineHost.RegisterScene(t.ToString(), () => Background(t));
-			}
+			foreach (BackgroundType type in Build.Values<BackgroundType>())
+				EngineHost.RegisterScene(type.ToString(), () => Background(type));
 		}
 
 		static void Background(BackgroundType type)

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,6 +25,33 @@ namespace Host
 		public static T Obj<T>(string name, Transform parent = null) where T : Component
 		{
 			return Obj(name, parent).AddComponent<T>();
+		}
+
+		/// <summary>The root of a scene that outlives the mode scenes' non-additive loads.</summary>
+		public static Transform PersistentRoot(string name)
+		{
+			var root = Obj(name);
+			root.AddComponent<PersistentScene>();
+			return root.transform;
+		}
+
+		/// <summary>The values of one of the game's enums without its None and Max sentinels.</summary>
+		public static IEnumerable<T> Values<T>()
+		{
+			foreach (T v in Enum.GetValues(typeof(T)))
+			{
+				string name = v.ToString();
+				if (name != "None" && name != "Max")
+					yield return v;
+			}
+		}
+
+		/// <summary>A looping AudioSource with a clip of that length.</summary>
+		public static void Audio(string name, Transform parent, float length)
+		{
+			var a = Obj<AudioSource>(name, parent);
+			a.clip = AudioClip.Create(name, length);
+			a.loop = true;
 		}
 
 		/// <summary>A UI object (RectTransform).</summary>
@@ -86,6 +115,19 @@ namespace Host
 			var b = go.AddComponent<T>();
 			b.type = type;
 			return b;
+		}
+
+		/// <summary>
+		/// A GameButton of that type at (x, y) with a label child; named after the type unless a name
+		/// is given.
+		/// </summary>
+		public static GameObject GameButton(GameButtonType type, Transform parent, string text, float x, float y, string name = null)
+		{
+			name = name ?? type.ToString();
+			var go = GameButton(name, parent, type);
+			Place(go.transform, x, y);
+			Label(name + "Label", go.transform, text);
+			return go;
 		}
 
 		/// <summary>A plain UI button (Image, Button) without a game component.</summary>

@@ -8,7 +8,7 @@ namespace Host
 	public static partial class CommonScene
 	{
 		/// <summary>Points needed to unlock each mode (on top of the points already spent).</summary>
-		public static readonly Dictionary<ModeType, int> ModePrices = new Dictionary<ModeType, int>
+		static readonly Dictionary<ModeType, int> ModePrices = new Dictionary<ModeType, int>
 		{
 			{ ModeType.Mode001_MainMode, 250 },
 			{ ModeType.Mode003_SpikeCluster, 500 },
@@ -19,7 +19,7 @@ namespace Host
 			{ ModeType.Mode008_Rams, 3000 },
 		};
 
-		public const int GlobalAchievementBonus = 100;
+		const int GlobalAchievementBonus = 100;
 
 		public static void Register()
 		{
@@ -31,9 +31,7 @@ namespace Host
 		{
 			Build.Obj<ControllerGameState>("ControllerGameState");
 
-			var root = Build.Obj("Common");
-			Build.Add<PersistentScene>(root);
-			var t = root.transform;
+			var t = Build.PersistentRoot("Common");
 
 			Build.Obj<ControllerPersistence>("ControllerPersistence", t);
 			Build.Obj<ControllerMechanicPool>("ControllerMechanicPool", t);
@@ -43,8 +41,8 @@ namespace Host
 			Build.Obj<ControllerAwareness>("ControllerAwareness", t);
 
 			var music = Build.Obj<ControllerMusic>("ControllerMusic", t);
-			MusicSource("Music001_Menu", music.transform, 90f);
-			MusicSource("Music002_Game", music.transform, 120f);
+			Build.Audio("Music001_Menu", music.transform, 90f);
+			Build.Audio("Music002_Game", music.transform, 120f);
 			var listener = Build.Obj("AudioListener", music.transform);
 			Build.Add<AudioListener>(listener);
 			Build.Add<AudioLowPassFilter>(listener);
@@ -52,34 +50,19 @@ namespace Host
 
 			Build.Obj<ControllerModeUnlock>("ControllerModeUnlock", t).data = ModeUnlockData();
 			Build.Obj<ControllerAchievementUnlock>("ControllerAchievementUnlock", t).data = AchievementUnlockData();
-			ScreenScenes.BuildStore(t);
+			Build.Obj<ControllerStore>("ControllerStore", t);
 
 			var android = Build.Obj<AndroidController>("AndroidController", t);
 			var achievementCodes = new List<AndroidController.AchievementGoogleCode>();
-			foreach (AchievementType a in Enum.GetValues(typeof(AchievementType)))
-			{
-				if (a == AchievementType.None || a == AchievementType.Max)
-					continue;
+			foreach (AchievementType a in Build.Values<AchievementType>())
 				achievementCodes.Add(new AndroidController.AchievementGoogleCode { achievementType = a, googleCode = "ach_" + a });
-			}
 			android._achievementGoogleCodes = achievementCodes.ToArray();
 			var boardCodes = new List<AndroidController.LeaderboardIDGoogleCode>();
-			foreach (LeaderboardType l in Enum.GetValues(typeof(LeaderboardType)))
-			{
-				if (l == LeaderboardType.None || l == LeaderboardType.Max)
-					continue;
+			foreach (LeaderboardType l in Build.Values<LeaderboardType>())
 				boardCodes.Add(new AndroidController.LeaderboardIDGoogleCode { leaderboardType = l, googleCode = "lb_" + l });
-			}
 			android._leaderboardIDGoogleCodes = boardCodes.ToArray();
 
 			AchievementJudges(Build.Obj("AchievementJudges", t).transform);
-		}
-
-		static void MusicSource(string name, Transform parent, float length)
-		{
-			var source = Build.Obj<AudioSource>(name, parent);
-			source.clip = AudioClip.Create(name, length);
-			source.loop = true;
 		}
 
 		static CEModeUnlockData ModeUnlockData()
@@ -97,7 +80,7 @@ namespace Host
 			var data = new CEAchievementUnlockData();
 			data.globalAchievementBonus = GlobalAchievementBonus;
 			var overrides = new List<CEAchievementUnlockData.AchievementBonusOverride>();
-			foreach (AchievementType a in Enum.GetValues(typeof(AchievementType)))
+			foreach (AchievementType a in Build.Values<AchievementType>())
 			{
 				int tier = Tier(a);
 				if (tier > 1)
@@ -132,54 +115,46 @@ namespace Host
 		/// <summary>One object per achievement type, each with its judge and thresholds.</summary>
 		static void AchievementJudges(Transform parent)
 		{
-			foreach (AchievementType a in Enum.GetValues(typeof(AchievementType)))
+			foreach (AchievementType a in Build.Values<AchievementType>())
 			{
-				if (a == AchievementType.None || a == AchievementType.Max)
-					continue;
 				var go = Build.Obj(a.ToString(), parent);
 				int i = Tier(a) - 1;
 				string family = a.ToString().TrimEnd('1', '2', '3', '4', '5');
-				AchievementJudge judge;
 				switch (family)
 				{
-				case "BattleScars": judge = Build.Add<AchievementJudgeBattleScars>(go); ((AchievementJudgeBattleScars)judge).minutes = BattleScarsMinutes[i]; break;
-				case "TotalKills": judge = Build.Add<AchievementJudgeTotalKills>(go); ((AchievementJudgeTotalKills)judge).kills = TotalKills[i]; break;
-				case "TotalGames": judge = Build.Add<AchievementJudgeTotalGames>(go); ((AchievementJudgeTotalGames)judge).games = TotalGames[i]; break;
-				case "Pacifist": judge = Build.Add<AchievementJudgePacifist>(go); ((AchievementJudgePacifist)judge).seconds = PacifistSeconds[i]; break;
-				case "Assassin": judge = Build.Add<AchievementJudgeAssassin>(go); ((AchievementJudgeAssassin)judge).kills = AssassinKills[i]; break;
-				case "Bomber": judge = Build.Add<AchievementJudgeBomber>(go); ((AchievementJudgeBomber)judge).kills = BomberKills[i]; break;
-				case "KDRatio": judge = Build.Add<AchievementJudgeKDRatio>(go); ((AchievementJudgeKDRatio)judge).kdRatio = KDRatios[i]; break;
-				case "DotCollector": judge = Build.Add<AchievementJudgeDotCollector>(go); ((AchievementJudgeDotCollector)judge).dotCount = DotCounts[i]; break;
-				case "DoubleIndication": judge = Build.Add<AchievementJudgeDoubleIndication>(go); ((AchievementJudgeDoubleIndication)judge).indication = Indications[i]; break;
-				case "DeathlessSession": judge = Build.Add<AchievementJudgeDeathlessSession>(go); ((AchievementJudgeDeathlessSession)judge).killCount = DeathlessKills[i]; break;
-				case "ModeTotal": judge = Build.Add<AchievementJudgeModeTotal>(go); ((AchievementJudgeModeTotal)judge).total = ModeTotals[i]; break;
-				case "MainModeSurvival": judge = Build.Add<AchievementJudgeMainModeSurvival>(go); ((AchievementJudgeMainModeSurvival)judge).seconds = SurvivalSeconds[i]; break;
-				case "StringCenter": judge = Build.Add<AchievementJudgeStringCenter>(go); ((AchievementJudgeStringCenter)judge).times = StringCenterTimes[i]; break;
-				case "DeathlessDouble": judge = Build.Add<AchievementJudgeDeathlessDouble>(go); break;
-				case "UBounce": judge = Build.Add<AchievementJudgeUBounce>(go); break;
-				case "GoWest": judge = Build.Add<AchievementJudgeGoWest>(go); break;
-				case "MaximumReactor": judge = Build.Add<AchievementJudgeMaximumReactor>(go); break;
-				case "BoominglyHarmless": judge = Build.Add<AchievementJudgeBoominglyHarmless>(go); break;
-				case "ParagonCluster": judge = Build.Add<AchievementJudgeParagonCluster>(go); break;
+				case "BattleScars": Build.Add<AchievementJudgeBattleScars>(go).minutes = BattleScarsMinutes[i]; break;
+				case "TotalKills": Build.Add<AchievementJudgeTotalKills>(go).kills = TotalKills[i]; break;
+				case "TotalGames": Build.Add<AchievementJudgeTotalGames>(go).games = TotalGames[i]; break;
+				case "Pacifist": Build.Add<AchievementJudgePacifist>(go).seconds = PacifistSeconds[i]; break;
+				case "Assassin": Build.Add<AchievementJudgeAssassin>(go).kills = AssassinKills[i]; break;
+				case "Bomber": Build.Add<AchievementJudgeBomber>(go).kills = BomberKills[i]; break;
+				case "KDRatio": Build.Add<AchievementJudgeKDRatio>(go).kdRatio = KDRatios[i]; break;
+				case "DotCollector": Build.Add<AchievementJudgeDotCollector>(go).dotCount = DotCounts[i]; break;
+				case "DoubleIndication": Build.Add<AchievementJudgeDoubleIndication>(go).indication = Indications[i]; break;
+				case "DeathlessSession": Build.Add<AchievementJudgeDeathlessSession>(go).killCount = DeathlessKills[i]; break;
+				case "ModeTotal": Build.Add<AchievementJudgeModeTotal>(go).total = ModeTotals[i]; break;
+				case "MainModeSurvival": Build.Add<AchievementJudgeMainModeSurvival>(go).seconds = SurvivalSeconds[i]; break;
+				case "StringCenter": Build.Add<AchievementJudgeStringCenter>(go).times = StringCenterTimes[i]; break;
+				case "DeathlessDouble": Build.Add<AchievementJudgeDeathlessDouble>(go); break;
+				case "UBounce": Build.Add<AchievementJudgeUBounce>(go); break;
+				case "GoWest": Build.Add<AchievementJudgeGoWest>(go); break;
+				case "MaximumReactor": Build.Add<AchievementJudgeMaximumReactor>(go); break;
+				case "BoominglyHarmless": Build.Add<AchievementJudgeBoominglyHarmless>(go); break;
+				case "ParagonCluster": Build.Add<AchievementJudgeParagonCluster>(go); break;
 				case "OneAttackRams":
 					var rams = Build.Add<AchievementJudgeCyclingMultiKill>(go);
 					rams.mechanicType = MechanicType.Ram;
 					rams.count = 3;
-					judge = rams;
 					break;
-				case "CrossDeadline": judge = Build.Add<AchievementJudgeCrossDeadline>(go); break;
-				case "QuadronNoFire": judge = Build.Add<AchievementJudgeQuadronNoFire>(go); break;
-				case "MultiFry": judge = Build.Add<AchievementJudgeMultiFry>(go); break;
-				case "TimeLimitNoDie": judge = Build.Add<AchievementJudgeTimeLimitNoDie>(go); break;
-				case "KillSpiral":
-					var spiral = Build.Add<AchievementJudgeMechanicKill>(go);
-					spiral.mechanicType = MechanicType.Spiral;
-					judge = spiral;
-					break;
-				case "LikeUs": judge = Build.Add<AchievementJudgeLikeUs>(go); break;
+				case "CrossDeadline": Build.Add<AchievementJudgeCrossDeadline>(go); break;
+				case "QuadronNoFire": Build.Add<AchievementJudgeQuadronNoFire>(go); break;
+				case "MultiFry": Build.Add<AchievementJudgeMultiFry>(go); break;
+				case "TimeLimitNoDie": Build.Add<AchievementJudgeTimeLimitNoDie>(go); break;
+				case "KillSpiral": Build.Add<AchievementJudgeMechanicKill>(go).mechanicType = MechanicType.Spiral; break;
+				case "LikeUs": Build.Add<AchievementJudgeLikeUs>(go); break;
 				default: throw new InvalidOperationException("no judge for " + a);
 				}
-				judge.achievementType = a;
+				go.GetComponent<AchievementJudge>().achievementType = a;
 			}
 		}
 	}

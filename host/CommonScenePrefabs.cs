@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Host
@@ -6,25 +5,15 @@ namespace Host
 	/// <summary>The pooled effect prefabs: Sfx/&lt;SoundFXType&gt; and Vfx/&lt;SpecialFXType&gt;.</summary>
 	public static partial class CommonScene
 	{
-		public const float SoundLength = 0.5f;
-		public const float EffectDuration = 1f;
+		const float SoundLength = 0.5f;
+		const float EffectDuration = 1f;
 
 		static void RegisterPrefabs()
 		{
-			foreach (SoundFXType s in Enum.GetValues(typeof(SoundFXType)))
-			{
-				if (s == SoundFXType.None || s == SoundFXType.Max)
-					continue;
-				SoundFXType type = s;
+			foreach (SoundFXType type in Build.Values<SoundFXType>())
 				EngineHost.RegisterPrefab("Sfx/" + type, () => Sound(type));
-			}
-			foreach (SpecialFXType v in Enum.GetValues(typeof(SpecialFXType)))
-			{
-				if (v == SpecialFXType.None || v == SpecialFXType.Max)
-					continue;
-				SpecialFXType type = v;
+			foreach (SpecialFXType type in Build.Values<SpecialFXType>())
 				EngineHost.RegisterPrefab("Vfx/" + type, () => Effect(type));
-			}
 		}
 
 		static GameObject Sound(SoundFXType type)

@@ -44,19 +44,11 @@ namespace Host
 			return c;
 		}
 
-		static void Box(GameObject go, float x, float y)
+		internal static void Box(GameObject go, float x, float y)
 		{
 			var b = Build.Add<BoxCollider2D>(go);
 			b.size = new Vector2(x, y);
 			b.isTrigger = true;
-		}
-
-		static AudioSource Audio(string name, Transform parent, float length)
-		{
-			var a = Build.Obj<AudioSource>(name, parent);
-			a.clip = AudioClip.Create(name, length);
-			a.loop = true;
-			return a;
 		}
 
 		static void Durations(Spawnable s, float prespawn, float spawn, float alive, float preDying, float dying, float dead)
@@ -85,7 +77,7 @@ namespace Host
 			r.preSpawnSoundFX = Sfx(SoundFXType.ReactorSpawn);
 			r.deathSoundFX = Sfx(SoundFXType.ExplosionMedium01);
 			r.explosionSound = Sfx(SoundFXType.ReactorExplosion);
-			Audio("ReactorActive", go.transform, 2f);
+			Build.Audio("ReactorActive", go.transform, 2f);
 			return go;
 		}
 
@@ -164,7 +156,7 @@ namespace Host
 			Build.Add<SpriteRenderer>(beam);
 			Box(beam, 1f, 0.2f);
 			l.lineScale = beam;
-			Audio("LineActive", go.transform, 2f);
+			Build.Audio("LineActive", go.transform, 2f);
 			Build.Obj<ParticleSystem>("LineParticle", go.transform);
 			return go;
 		}
@@ -186,8 +178,8 @@ namespace Host
 			q.deathSoundFX = Sfx(SoundFXType.ExplosionMedium02);
 			q.warningSound = Sfx(SoundFXType.QuadronWarning);
 			q.fryStartSound = Sfx(SoundFXType.QuadronFryBegin);
-			Audio("FryX", go.transform, 1f);
-			Audio("FryY", go.transform, 1f);
+			Build.Audio("FryX", go.transform, 1f);
+			Build.Audio("FryY", go.transform, 1f);
 			for (int i = 0; i < 4; i++)
 			{
 				var arm = Build.Obj("Arm" + i, go.transform);

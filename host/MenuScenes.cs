@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,10 +11,10 @@ namespace Host
 	public static partial class MenuScenes
 	{
 		/// <summary>The first scene of the beta build (holds WebPlayerReceiver).</summary>
-		public const string BetaScene = "Beta";
+		const string BetaScene = "Beta";
 
 		/// <summary>Mode buttons per overview page, in page order.</summary>
-		public static readonly ModeType[][] Pages =
+		static readonly ModeType[][] Pages =
 		{
 			new[] { ModeType.Mode002_ReactorMode, ModeType.Mode009_Rambler, ModeType.Mode001_MainMode },
 			new[] { ModeType.Mode003_SpikeCluster, ModeType.Mode004_Lines, ModeType.Mode005_Paragon },
@@ -23,7 +22,7 @@ namespace Host
 		};
 
 		/// <summary>The mode's official name: its leaderboard's name.</summary>
-		public static string OfficialName(ModeType m)
+		static string OfficialName(ModeType m)
 		{
 			return ((LeaderboardType)(int)m).ToString();
 		}
@@ -32,10 +31,10 @@ namespace Host
 		/// Where the menu's 3D world sits: away from the mode scenes' levels round the origin, so
 		/// their cameras do not see it (the pager keeps pages at x = 0, so the offset is in y).
 		/// </summary>
-		public static readonly Vector3 MenuWorld = new Vector3(0f, 1000f, 0f);
+		static readonly Vector3 MenuWorld = new Vector3(0f, 1000f, 0f);
 
-		public const float PageSpacing = 40f;
-		public const float ButtonSpacing = 6f;
+		const float PageSpacing = 40f;
+		const float ButtonSpacing = 6f;
 
 		public static void Register()
 		{
@@ -44,13 +43,6 @@ namespace Host
 			EngineHost.RegisterScene("BLANK", () => { });
 			EngineHost.RegisterScene(BetaScene, BuildBeta);
 			RegisterGuiScenes();
-		}
-
-		static Transform PersistentRoot(string name)
-		{
-			var root = Build.Obj(name);
-			Build.Add<PersistentScene>(root);
-			return root.transform;
 		}
 
 		static void BuildLoadingScreen()
@@ -68,7 +60,7 @@ namespace Host
 
 		static void BuildModeMenu()
 		{
-			var root = PersistentRoot("ModeMenu");
+			var root = Build.PersistentRoot("ModeMenu");
 			root.position = MenuWorld;
 
 			var cameraGo = Build.Obj("MenuCamera", root);
@@ -133,7 +125,7 @@ namespace Host
 
 		static void BuildBeta()
 		{
-			var root = PersistentRoot(BetaScene);
+			var root = Build.PersistentRoot(BetaScene);
 			var receiver = Build.Obj<WebPlayerReceiver>("WebPlayerReceiver", root);
 			var canvas = Build.Canvas("BetaCanvas", receiver.transform);
 			Build.Label("BetaText", canvas.transform, "Beta");

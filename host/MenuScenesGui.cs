@@ -24,14 +24,6 @@ namespace Host
 			return Build.Add<T>(label.gameObject);
 		}
 
-		static GameObject Button(GameButtonType type, Transform parent, string text, float x, float y)
-		{
-			var go = Build.GameButton(type.ToString(), parent, type);
-			Build.Place(go.transform, x, y);
-			Build.Label(type + "Label", go.transform, text);
-			return go;
-		}
-
 		static RectTransform Marker(string name, Transform parent, float x, float y)
 		{
 			return Build.Place((RectTransform)Build.Ui(name, parent).transform, x, y);
@@ -39,7 +31,7 @@ namespace Host
 
 		static void BuildInGame()
 		{
-			var canvas = Build.Canvas("InGameGUI", PersistentRoot("001_InGame"));
+			var canvas = Build.Canvas("InGameGUI", Build.PersistentRoot("001_InGame"));
 			Build.Add<InGameGUIController>(canvas);
 			var t = canvas.transform;
 
@@ -59,21 +51,21 @@ namespace Host
 			Label<LabelFPS>("LabelFPS", t, "", 560f, -320f);
 			Label<LabelTimer>("LabelTimer", t, "", -560f, -320f);
 
-			var pause = Button(GameButtonType.InGamePause, t, "Pause", 560f, 300f);
+			var pause = Build.GameButton(GameButtonType.InGamePause, t, "Pause", 560f, 300f);
 			pause.name = "pauseButton";
 			Build.Add<PauseButton>(pause);
 		}
 
 		static void BuildZoomIn()
 		{
-			var canvas = Build.Canvas("ZoomInGUI", PersistentRoot("002_ZoomInGUI"));
+			var canvas = Build.Canvas("ZoomInGUI", Build.PersistentRoot("002_ZoomInGUI"));
 			Build.Add<ZoomInGUIController>(canvas);
 			var t = canvas.transform;
 
 			var menu = Build.Add<ZoomInMenuComponent>(Build.Place(Build.Ui("ZoomInMenu", t).transform, 0f, -250f).gameObject);
-			menu.playButton = (RectTransform)Button(GameButtonType.ModeViewPlay, menu.transform, "Play", 0f, 0f).transform;
-			menu.unlockButton = (RectTransform)Button(GameButtonType.ModeViewUnlock, menu.transform, "Unlock", 0f, 0f).transform;
-			menu.buyButton = (RectTransform)Button(GameButtonType.ModeviewBuyButton, menu.transform, "Buy", 0f, 0f).transform;
+			menu.playButton = (RectTransform)Build.GameButton(GameButtonType.ModeViewPlay, menu.transform, "Play", 0f, 0f).transform;
+			menu.unlockButton = (RectTransform)Build.GameButton(GameButtonType.ModeViewUnlock, menu.transform, "Unlock", 0f, 0f).transform;
+			menu.buyButton = (RectTransform)Build.GameButton(GameButtonType.ModeviewBuyButton, menu.transform, "Buy", 0f, 0f).transform;
 			var locked = Build.Button("ModeViewLocked", menu.transform);
 			locked.interactable = false;
 			Build.Label("ModeViewLockedLabel", locked.transform, "Locked");
@@ -88,7 +80,7 @@ namespace Host
 
 		static void BuildRackup()
 		{
-			var canvas = Build.Canvas("RackupGUI", PersistentRoot("003_Rackup"));
+			var canvas = Build.Canvas("RackupGUI", Build.PersistentRoot("003_Rackup"));
 			Build.Add<RackupGUIController>(canvas).sound = new[] { SoundFXType.RackupScreen };
 			var t = canvas.transform;
 
@@ -117,33 +109,29 @@ namespace Host
 			for (int i = 0; i < tipTexts.Length; i++)
 				Label<RackupTip>("RackupTip" + i, tips, tipTexts[i], 0f, 0f);
 
-			Button(GameButtonType.RackupReplay, t, "Replay", -200f, -300f);
-			Button(GameButtonType.RackupReturn, t, "Menu", 200f, -300f);
+			Build.GameButton(GameButtonType.RackupReplay, t, "Replay", -200f, -300f);
+			Build.GameButton(GameButtonType.RackupReturn, t, "Menu", 200f, -300f);
 			LeaderboardButtons(t, "Rackup", -300f);
 		}
 
 		static void LeaderboardButtons(Transform t, string prefix, float y)
 		{
-			var boards = Build.GameButton(prefix + "Leaderboards", t, GameButtonType.OverviewLeaderboards);
-			Build.Place(boards.transform, -560f, y);
-			Build.Label(prefix + "LeaderboardsLabel", boards.transform, "Leaderboards");
-			var achievements = Build.GameButton(prefix + "Achievements", t, GameButtonType.OverviewAchievements);
-			Build.Place(achievements.transform, -340f, y);
-			Build.Label(prefix + "AchievementsLabel", achievements.transform, "Achievements");
+			Build.GameButton(GameButtonType.OverviewLeaderboards, t, "Leaderboards", -560f, y, prefix + "Leaderboards");
+			Build.GameButton(GameButtonType.OverviewAchievements, t, "Achievements", -340f, y, prefix + "Achievements");
 		}
 
 		static void BuildOverview()
 		{
-			var canvas = Build.Canvas("OverviewGUI", PersistentRoot("004_Overview"));
+			var canvas = Build.Canvas("OverviewGUI", Build.PersistentRoot("004_Overview"));
 			var overview = Build.Add<OverviewGUIController>(canvas);
 			var t = canvas.transform;
 
-			Button(GameButtonType.OverviewBack, t, "Back", -560f, 300f);
-			Button(GameButtonType.OverviewOptions, t, "Options", 560f, 300f);
+			Build.GameButton(GameButtonType.OverviewBack, t, "Back", -560f, 300f);
+			Build.GameButton(GameButtonType.OverviewOptions, t, "Options", 560f, 300f);
 			LeaderboardButtons(t, "Overview", -300f);
-			overview.previousPageButton = Button(GameButtonType.OverviewPreviousPage, t, "<", -560f, 0f).GetComponent<Button>();
+			overview.previousPageButton = Build.GameButton(GameButtonType.OverviewPreviousPage, t, "<", -560f, 0f).GetComponent<Button>();
 			overview.previousPageButton.interactable = false;
-			overview.nextPageButton = Button(GameButtonType.OverviewNextPage, t, ">", 560f, 0f).GetComponent<Button>();
+			overview.nextPageButton = Build.GameButton(GameButtonType.OverviewNextPage, t, ">", 560f, 0f).GetComponent<Button>();
 			var buy = Build.GameButton<BuyFullVersionButton>("OverviewFullVersion", t, GameButtonType.OverviewFullVersion);
 			Build.Place(buy.transform, 560f, -300f);
 			Build.Label("OverviewFullVersionLabel", buy.transform, "Full version");
@@ -155,12 +143,11 @@ namespace Host
 
 		static void BuildOptions()
 		{
-			var canvas = Build.Canvas("OptionsGUI", PersistentRoot("005_Options"));
+			var canvas = Build.Canvas("OptionsGUI", Build.PersistentRoot("005_Options"));
 			var options = Build.Add<OptionsGUIController>(canvas);
 			var t = canvas.transform;
 
-			var backdrop = Build.Ui<Image>("OptionsBackdrop", t);
-			((RectTransform)backdrop.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+			var backdrop = Build.Place(Build.Ui<Image>("OptionsBackdrop", t), 0f, 0f, Screen.width, Screen.height);
 			backdrop.color = new Color(0f, 0f, 0f, 0.75f);
 			Build.Add<OptionsBackdropComponent>(backdrop.gameObject);
 
@@ -173,14 +160,14 @@ namespace Host
 			Selectors(p, "Sound", MultiSelector.ValueType.SFX, new[] { 0, 1, 2, 3 }, 100f);
 			Selectors(p, "Vibration", MultiSelector.ValueType.Vibration, new[] { 1, 0 }, 0f);
 
-			panel.tutorialButton = Button(GameButtonType.OptionsTutorial, p, "Tutorial", -400f, -100f).GetComponent<Button>();
-			panel.resetGameButton = Button(GameButtonType.OptionsResetGame, p, "Reset game", -200f, -100f).GetComponent<Button>();
-			Button(GameButtonType.OptionsStats, p, "Stats", 0f, -100f);
-			Button(GameButtonType.OptionsCredits, p, "Credits", 200f, -100f);
-			options.couponButton = Button(GameButtonType.OptionsCoupon, p, "Coupon", 400f, -100f);
-			panel.quitButton = Button(GameButtonType.OptionsQuit, p, "Quit", -200f, -200f).GetComponent<GameButton>();
-			panel.replayButton = Button(GameButtonType.OptionsRestart, p, "Restart", 200f, -200f).GetComponent<GameButton>();
-			Button(GameButtonType.OptionsBack, p, "Back", 0f, -300f);
+			panel.tutorialButton = Build.GameButton(GameButtonType.OptionsTutorial, p, "Tutorial", -400f, -100f).GetComponent<Button>();
+			panel.resetGameButton = Build.GameButton(GameButtonType.OptionsResetGame, p, "Reset game", -200f, -100f).GetComponent<Button>();
+			Build.GameButton(GameButtonType.OptionsStats, p, "Stats", 0f, -100f);
+			Build.GameButton(GameButtonType.OptionsCredits, p, "Credits", 200f, -100f);
+			options.couponButton = Build.GameButton(GameButtonType.OptionsCoupon, p, "Coupon", 400f, -100f);
+			panel.quitButton = Build.GameButton(GameButtonType.OptionsQuit, p, "Quit", -200f, -200f).GetComponent<GameButton>();
+			panel.replayButton = Build.GameButton(GameButtonType.OptionsRestart, p, "Restart", 200f, -200f).GetComponent<GameButton>();
+			Build.GameButton(GameButtonType.OptionsBack, p, "Back", 0f, -300f);
 
 			var likeUs = Build.Place(Build.Button("LikeUs", p), 400f, 0f);
 			Build.Label("LikeUsLabel", likeUs.transform, "Like us");
@@ -207,11 +194,11 @@ namespace Host
 
 		static void BuildStats()
 		{
-			var canvas = Build.Canvas("StatsGUI", PersistentRoot("006_Stats"));
+			var canvas = Build.Canvas("StatsGUI", Build.PersistentRoot("006_Stats"));
 			Build.Add<StatsGUIController>(canvas).sound = new[] { SoundFXType.MenuIn };
 			var panel = Build.Add<StatsComponent>(Build.Ui("StatsPanel", canvas.transform)).transform;
 
-			Button(GameButtonType.StatsBack, panel, "Back", -560f, 300f);
+			Build.GameButton(GameButtonType.StatsBack, panel, "Back", -560f, 300f);
 			var kd = Label<KDRatioLabel>("KDRatio", panel, "", 0f, 300f);
 			kd.instructionText = Build.Place(Build.Label("KDRatioInstruction", panel, "Kill more enemies to see your K/D ratio"), 0f, 260f);
 			Build.Place(Build.Label("StatsTotalScoreCaption", panel, "Total score"), 300f, 300f);
@@ -236,10 +223,8 @@ namespace Host
 
 			var mechanics = Build.Place(Build.Ui("MechanicStats", content.transform).transform, -300f, 100f);
 			int row = 0;
-			foreach (MechanicType m in Enum.GetValues(typeof(MechanicType)))
+			foreach (MechanicType m in Build.Values<MechanicType>())
 			{
-				if (m == MechanicType.None || m == MechanicType.Max)
-					continue;
 				var go = Build.Place(Build.Ui(m.ToString(), mechanics).transform, 0f, -30f * row++).gameObject;
 				Build.Add<Image>(go);
 				var stats = Build.Add<MechanicStats>(go);
@@ -265,7 +250,7 @@ namespace Host
 
 		static void BuildGlobalOverlay()
 		{
-			var canvas = Build.Canvas("GlobalOverlay", PersistentRoot("009_GlobalOverlay"));
+			var canvas = Build.Canvas("GlobalOverlay", Build.PersistentRoot("009_GlobalOverlay"));
 			var go = Build.Ui("AchievementOverlay", canvas.transform);
 			Build.Place(go.transform, 0f, 250f);
 			Build.Add<Text>(go);

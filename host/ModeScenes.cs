@@ -123,7 +123,7 @@ namespace Host
 		}
 
 		/// <summary>The parts every mode scene has: its controller and data, the player, the camera and the walls.</summary>
-		static ModeController Mode(ModeType type, BackgroundType background, int lives, TimeMode timeMode = TimeMode.None,
+		static void Mode(ModeType type, BackgroundType background, int lives, TimeMode timeMode = TimeMode.None,
 			float duration = 0f, int rewardPerSecond = 0, int extraLifeScore = 0, int extraLifeScoreDelta = 0, float levelSize = LevelSize)
 		{
 			var mode = Build.Obj<ModeController>("ModeController");
@@ -139,10 +139,9 @@ namespace Host
 			Player();
 			ModeCamera();
 			Walls(levelSize);
-			return mode;
 		}
 
-		static Cyclos Player()
+		static void Player()
 		{
 			var go = MechanicPrefabs.Obj("Cyclos", "Cyclos");
 			go.tag = "Cyclos";
@@ -164,10 +163,9 @@ namespace Host
 			c.deathlessWarningSound = new[] { SoundFXType.DeathlessTimeUp };
 			c.headParticle = Build.Obj<ParticleSystem>("CyclosHeadParticle", go.transform);
 			Build.Obj<ParticleSystem>("CyclosImmuneParticle", go.transform);
-			return c;
 		}
 
-		static Camera ModeCamera()
+		static void ModeCamera()
 		{
 			var go = Build.Obj("ModeCamera");
 			go.tag = "MainCamera";
@@ -176,7 +174,6 @@ namespace Host
 			camera.orthographic = true;
 			camera.orthographicSize = 10f;
 			Build.Add<CameraFollow>(go);
-			return camera;
 		}
 
 		/// <summary>Four walls tagged Boundary; their positions give the level rectangle.</summary>
@@ -194,9 +191,7 @@ namespace Host
 			go.tag = "Boundary";
 			go.transform.position = position;
 			Build.Add<MeshRenderer>(go);
-			var box = Build.Add<BoxCollider2D>(go);
-			box.size = size;
-			box.isTrigger = true;
+			MechanicPrefabs.Box(go, size.x, size.y);
 			Build.Add<Boundary>(go);
 		}
 
@@ -221,12 +216,11 @@ namespace Host
 			c.quantityLimit = new Vector2(limit, limit);
 		}
 
-		static SpawnModifierEnemyCount EnemyCount(SpawnChannel c, int maximum)
+		static void EnemyCount(SpawnChannel c, int maximum)
 		{
 			var m = Build.Add<SpawnModifierEnemyCount>(c.gameObject);
 			m.maximumEnemyCount = maximum;
 			m.checkBeforeEverySpawn = true;
-			return m;
 		}
 
 		static void TriggerAtScore(SpawnChannel c, int score, int delta)

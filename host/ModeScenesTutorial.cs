@@ -34,9 +34,7 @@ namespace Host
 				TutorialType.EnableEnemies, TutorialType.DisableEnemies);
 			Bubble<TutorialBubbleTimeLimit>(t, "BubbleTimeLimit", "Some modes have a time limit: collect clocks for more time",
 				TutorialType.None, TutorialType.None).waitSeconds = 3f;
-			var skip = Build.GameButton("TutorialSkip", canvas.transform, GameButtonType.TutorialSkip);
-			Build.Place(skip.transform, 560f, -300f);
-			Build.Label("TutorialSkipLabel", skip.transform, "Skip");
+			Build.GameButton(GameButtonType.TutorialSkip, canvas.transform, "Skip", 560f, -300f);
 
 			var circle = Build.Obj<TutorialCircle>("TutorialCircle");
 			circle.cyclosOffset = new Vector3(7f, 0f, 0f);

@@ -3,10 +3,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-	/// <summary>
-	/// The screens of their own issue: fader, confirmation, coupon code and credits, and the store
-	/// controller of Common (BuildStore).
-	/// </summary>
+	/// <summary>The scenes of the fader, confirmation, coupon code and credits screens.</summary>
 	public static class ScreenScenes
 	{
 		public static void Register()
@@ -17,39 +14,19 @@ namespace Host
 			EngineHost.RegisterScene("011_Credits", BuildCredits);
 		}
 
-		/// <summary>Called by the Common builder.</summary>
-		public static void BuildStore(Transform parent)
-		{
-			Build.Obj<ControllerStore>("ControllerStore", parent);
-		}
-
 		/// <summary>A screen canvas under a root that outlives the mode scenes' loads.</summary>
 		static GameObject ScreenCanvas(string scene, string name)
 		{
-			var root = Build.Obj(scene);
-			Build.Add<PersistentScene>(root);
-			var canvas = Build.Canvas(name, root.transform);
-			var backdrop = Build.Ui<Image>(name + "Backdrop", canvas.transform);
-			((RectTransform)backdrop.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+			var canvas = Build.Canvas(name, Build.PersistentRoot(scene));
+			var backdrop = Build.Place(Build.Ui<Image>(name + "Backdrop", canvas.transform), 0f, 0f, Screen.width, Screen.height);
 			backdrop.color = new Color(0f, 0f, 0f, 0.85f);
 			return canvas;
 		}
 
-		static GameObject Button(string name, GameButtonType type, Transform parent, string text, float x, float y)
-		{
-			var go = Build.GameButton(name, parent, type);
-			Build.Place(go.transform, x, y);
-			Build.Label(name + "Label", go.transform, text);
-			return go;
-		}
-
 		static void BuildFader()
 		{
-			var root = Build.Obj("007_Fader");
-			Build.Add<PersistentScene>(root);
-			var canvas = Build.Canvas("Fader", root.transform);
-			var flash = Build.Ui<Image>("Flash", canvas.transform);
-			((RectTransform)flash.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+			var canvas = Build.Canvas("Fader", Build.PersistentRoot("007_Fader"));
+			Build.Place(Build.Ui<Image>("Flash", canvas.transform), 0f, 0f, Screen.width, Screen.height);
 			Build.Add<FaderGUIController>(canvas);
 		}
 
@@ -61,8 +38,8 @@ namespace Host
 			confirmation.welcomeTutorialQuestion = Build.Place(Build.Label("WelcomeTutorialQuestion", t, "Welcome! Would you like to play the tutorial first?"), 0f, 100f).gameObject;
 			confirmation.resetGameQuestion = Build.Place(Build.Label("ResetGameQuestion", t, "Reset the game? All scores and unlocked modes will be lost."), 0f, 100f).gameObject;
 			confirmation.quitQuestion = Build.Place(Build.Label("QuitQuestion", t, "Quit this game?"), 0f, 100f).gameObject;
-			Button("ConfirmationYes", GameButtonType.ConfirmationYes, t, "Yes", -150f, -100f);
-			Button("ConfirmationNo", GameButtonType.ConfirmationNo, t, "No", 150f, -100f);
+			Build.GameButton(GameButtonType.ConfirmationYes, t, "Yes", -150f, -100f);
+			Build.GameButton(GameButtonType.ConfirmationNo, t, "No", 150f, -100f);
 		}
 
 		static void BuildCouponCode()
@@ -84,7 +61,7 @@ namespace Host
 			var submit = Build.Place(Build.Button("CouponSubmit", t), 0f, -100f);
 			Build.Label("CouponSubmitLabel", submit.transform, "Submit");
 			submit.onClick.AddListener(coupon.submit);
-			Button("CouponBack", GameButtonType.OptionsBack, t, "Back", 0f, -300f);
+			Build.GameButton(GameButtonType.OptionsBack, t, "Back", 0f, -300f, "CouponBack");
 		}
 
 		static void BuildCredits()
@@ -94,7 +71,7 @@ namespace Host
 			var t = canvas.transform;
 			Build.Place(Build.Label("CreditsHeader", t, "Credits"), 0f, 300f);
 			Build.Place(Build.Label("CreditsText", t, "Thank you for playing!"), 0f, 100f);
-			Button("CreditsBack", GameButtonType.OptionsBack, t, "Back", 0f, -300f);
+			Build.GameButton(GameButtonType.OptionsBack, t, "Back", 0f, -300f, "CreditsBack");
 		}
 	}
 }

@@ -89,7 +89,7 @@ public class AchievementJudge : GameEntity {
 	{
 		base.onPersistenceDataChanged ();
 
-		// Min and Max are only range markers; a judge left with either one is treated as
+		// None and Max are only range markers; a judge left with either one is treated as
 		// misconfigured and switched off.
 		if(achievementType == AchievementType.None || achievementType == AchievementType.Max) {
 			loge("HEY! GIVE ME AN ACHIEVEMENT TYPE: " + name);

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// Unlocks after `seconds` pass in one life without killing an enemy. Mode Min or Max means any
+/// Unlocks after `seconds` pass in one life without killing an enemy. Mode None or Max means any
 /// mode.
 /// </summary>
 public class AchievementJudgePacifist : AchievementJudge {
@@ -29,7 +29,7 @@ public class AchievementJudgePacifist : AchievementJudge {
 			return;
 		}
 
-		// Min and Max work as "any mode" wildcards and skip the mode check.
+		// None and Max work as "any mode" wildcards and skip the mode check.
 		if(mode != ModeType.None && mode != ModeType.Max) {
 			if(modeData == null || modeData.type != mode) {
 				return;

@@ -272,7 +272,7 @@ public class AndroidController : ControllerBase {
 	}
 
 	private void showModeLeaderboard(ModeType t) {
-		// Entry and Max have no leaderboard of their own, so the overview list is shown instead.
+		// None and Max have no leaderboard of their own, so the overview list is shown instead.
 		if (t == ModeType.None || t == ModeType.Max) {
 			Social.ShowLeaderboardUI ();
 			return;

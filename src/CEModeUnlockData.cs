@@ -26,9 +26,6 @@ public class CEModeUnlockData : ConvexEvent
 
 	public bool isModeFreeVersion(ModeType t)
 	{
-		if (_freeVersionModes == null)
-			return false;
-
 		return System.Array.IndexOf(_freeVersionModes, t) >= 0;
 	}
 }

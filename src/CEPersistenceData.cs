@@ -61,13 +61,7 @@ public class CEPersistenceData : ConvexEvent
 	/// </summary>
 	public int totalModeScore
 	{
-		get
-		{
-			int total = 0;
-			foreach (int score in modeBestScores.Values)
-				total += score;
-			return total;
-		}
+		get { return sum(modeBestScores.Values); }
 	}
 
 	/// <summary>
@@ -113,18 +107,12 @@ public class CEPersistenceData : ConvexEvent
 
 	public int totalPlayCount
 	{
-		get
-		{
-			int total = 0;
-			foreach (int count in modePlayCount.Values)
-				total += count;
-			return total;
-		}
+		get { return sum(modePlayCount.Values); }
 	}
 
 	public int totalKillsOfEnemies
 	{
-		get { return sumOfEnemies(kills); }
+		get { return sum(kills, isEnemy); }
 	}
 
 	/// <summary>
@@ -132,22 +120,22 @@ public class CEPersistenceData : ConvexEvent
 	/// </summary>
 	public int totalDeathsOfEnemies
 	{
-		get { return sumOfEnemies(deaths); }
+		get { return sum(deaths, isEnemy); }
 	}
 
 	public int totalSpawnsOfEnemies
 	{
-		get { return sumOfEnemies(spawns); }
+		get { return sum(spawns, isEnemy); }
 	}
 
 	public int totalCollectsOfPowerups
 	{
-		get { return sumOfPowerups(kills); }
+		get { return sum(kills, isPowerup); }
 	}
 
 	public int totalSpawnsOfPowerups
 	{
-		get { return sumOfPowerups(spawns); }
+		get { return sum(spawns, isPowerup); }
 	}
 
 	/// <summary>
@@ -186,23 +174,20 @@ public class CEPersistenceData : ConvexEvent
 		}
 	}
 
-	private static int sumOfEnemies(Dictionary<MechanicType, int> d)
+	private static int sum(IEnumerable<int> values)
 	{
 		int total = 0;
-		foreach (KeyValuePair<MechanicType, int> p in d)
-		{
-			if (isEnemy(p.Key))
-				total += p.Value;
-		}
+		foreach (int v in values)
+			total += v;
 		return total;
 	}
 
-	private static int sumOfPowerups(Dictionary<MechanicType, int> d)
+	private static int sum(Dictionary<MechanicType, int> d, System.Predicate<MechanicType> counts)
 	{
 		int total = 0;
 		foreach (KeyValuePair<MechanicType, int> p in d)
 		{
-			if (isPowerup(p.Key))
+			if (counts(p.Key))
 				total += p.Value;
 		}
 		return total;

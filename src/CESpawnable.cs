@@ -20,7 +20,7 @@ public class CESpawnable : ConvexEvent
 	{
 		this.type = type;
 		this.spawnable = spawnable;
-		this.killed = spawnable != null && spawnable.killed;
+		this.killed = spawnable.killed;
 	}
 
 	public CESpawnable(Type type, Spawnable spawnable, bool killed)

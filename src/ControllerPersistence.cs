@@ -105,7 +105,7 @@ public class ControllerPersistence : ControllerBase
         CEPersistenceData result = new CEPersistenceData();
         foreach(ModeType modeType in System.Enum.GetValues(typeof(ModeType)))
         {
-            // Unknown and Max are sentinels, not real entries, and are never stored.
+            // None and Max are sentinels, not real entries, and are never stored.
             if (modeType == ModeType.None || modeType == ModeType.Max) continue;
             result.modeBestScores[modeType] = 0;
             result.unlockedModes[modeType] = false;
@@ -172,8 +172,8 @@ public class ControllerPersistence : ControllerBase
     }
 
     /// <summary>
-    /// Assumes K is an enum whose first and last values are the Unknown and Max sentinels, since
-    /// index 0 and the final index are skipped. Example: with values Unknown, A, B, Max, only A and
+    /// Assumes K is an enum whose first and last values are the None and Max sentinels, since
+    /// index 0 and the final index are skipped. Example: with values None, A, B, Max, only A and
     /// B are filled.
     /// </summary>
     private void repairDictionary<K, V>(Dictionary<K, V> d, V defaultValue)

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ControllerStore : ControllerBase
 {
-	public CEIAPData data = new CEIAPData();
+	private CEIAPData data = new CEIAPData();
 
 	protected override void Start()
 	{

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Posts a CEGameButton with its type when the Button on the same object is clicked.
 /// </summary>
@@ -10,12 +8,6 @@ public class GameButton : GUIObject
 	protected override void Awake()
 	{
 		base.Awake();
-
-		if (button == null)
-		{
-			Debug.LogError("GameButton without a Button: " + name);
-			return;
-		}
 
 		button.onClick.AddListener(onClick);
 	}

@@ -25,8 +25,7 @@ public class GameEntity : MessageBehaviour
     protected CEIAPData IAPData;
 
 	/// <summary>
-	/// The stored level 0..3 as a volume 0..1, as the sound controller applies it. Reads 0 until
-	/// persistence data has arrived, so sounds stay silent rather than failing.
+	/// Reads 0 until persistence data has arrived, so sounds stay silent rather than failing.
 	/// </summary>
 	protected float sfxVolume
 	{
@@ -575,7 +574,7 @@ public class GameEntity : MessageBehaviour
     }
 
     /// <summary>
-    /// Zen and Max, and every mode before persistence data arrives, count as unlocked.
+    /// None and Max, and every mode before persistence data arrives, count as unlocked.
     /// </summary>
     protected bool isModeUnlocked(ModeType t)
     {

@@ -20,30 +20,20 @@ public class Messenger
 		public bool removed;
 	}
 
-	class Channel
-	{
-		public List<Registration> registrations = new List<Registration>();
-		public Registration[] snapshot;
-	}
-
-	private Dictionary<Type, Channel> channels = new Dictionary<Type, Channel>();
+	private Dictionary<Type, List<Registration>> registrations = new Dictionary<Type, List<Registration>>();
 
 	public void registerEventListener(Type eventType, EventListener eventListener)
 	{
-		if (eventType == null || eventListener == null)
-			return;
-
-		Channel channel;
-		if (!channels.TryGetValue(eventType, out channel))
+		List<Registration> list;
+		if (!registrations.TryGetValue(eventType, out list))
 		{
-			channel = new Channel();
-			channels[eventType] = channel;
+			list = new List<Registration>();
+			registrations[eventType] = list;
 		}
 
 		Registration registration = new Registration();
 		registration.listener = eventListener;
-		channel.registrations.Add(registration);
-		channel.snapshot = null;
+		list.Add(registration);
 	}
 
 	/// <summary>
@@ -52,21 +42,13 @@ public class Messenger
 	/// </summary>
 	public void unregisterEventListener(Type eventType, EventListener eventListener)
 	{
-		if (eventType == null || eventListener == null)
+		List<Registration> list;
+		if (!registrations.TryGetValue(eventType, out list))
 			return;
 
-		Channel channel;
-		if (!channels.TryGetValue(eventType, out channel))
-			return;
-
-		for (int i = 0; i < channel.registrations.Count; ++i)
-		{
-			if (channel.registrations[i].listener == eventListener)
-			{
-				remove(channel, i);
-				return;
-			}
-		}
+		Registration registration = list.Find(r => r.listener == eventListener);
+		if (registration != null)
+			remove(list, registration);
 	}
 
 	public void postEvent(ConvexEvent e)
@@ -74,14 +56,11 @@ public class Messenger
 		if (e == null)
 			return;
 
-		Channel channel;
-		if (!channels.TryGetValue(e.GetType(), out channel))
+		List<Registration> list;
+		if (!registrations.TryGetValue(e.GetType(), out list))
 			return;
 
-		if (channel.snapshot == null)
-			channel.snapshot = channel.registrations.ToArray();
-
-		foreach (Registration registration in channel.snapshot)
+		foreach (Registration registration in list.ToArray())
 		{
 			if (registration.removed)
 				continue;
@@ -90,7 +69,7 @@ public class Messenger
 			UnityEngine.Object target = registration.listener.Target as UnityEngine.Object;
 			if (!ReferenceEquals(target, null) && target == null)
 			{
-				remove(channel, channel.registrations.IndexOf(registration));
+				remove(list, registration);
 				continue;
 			}
 
@@ -105,13 +84,9 @@ public class Messenger
 		}
 	}
 
-	private static void remove(Channel channel, int index)
+	private static void remove(List<Registration> list, Registration registration)
 	{
-		if (index < 0)
-			return;
-
-		channel.registrations[index].removed = true;
-		channel.registrations.RemoveAt(index);
-		channel.snapshot = null;
+		registration.removed = true;
+		list.Remove(registration);
 	}
 }
