@@ -19,8 +19,7 @@ namespace Game.Tests
 			bool temporary = prefsFile == null;
 			if (temporary)
 			{
-				prefsFile = Path.GetTempFileName();
-				File.Delete(prefsFile);
+				prefsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".prefs");
 			}
 			AppDomain domain = AppDomain.CreateDomain("GameRun", null, new AppDomainSetup
 			{
