@@ -200,7 +200,7 @@ namespace Host
 
 			Build.GameButton(GameButtonType.StatsBack, panel, "Back", -560f, 300f);
 			var kd = Label<KDRatioLabel>("KDRatio", panel, "", 0f, 300f);
-			kd.instructionText = Build.Place(Build.Label("KDRatioInstruction", panel, "Kill more enemies to see your K/D ratio"), 0f, 260f);
+			kd.instructionText = Build.Place(Build.Label("KDRatioInstruction", panel, "Your K/D ratio shows once an enemy has killed you"), 0f, 260f);
 			Build.Place(Build.Label("StatsTotalScoreCaption", panel, "Total score"), 300f, 300f);
 			Label<StatsTotalScore>("StatsTotalScore", panel, "", 450f, 300f);
 			Build.Place(Build.Label("StatsAchievementBonusCaption", panel, "Achievement bonus"), 300f, 260f);
