@@ -147,8 +147,8 @@ public class CEAwareness : ConvexEvent
 	}
 
 	/// <summary>
-	/// Takes a random entry out of the queue, so the same spot is not handed out twice; entries
-	/// left from an earlier, larger grid are thrown away.
+	/// Draws a random entry and leaves it in the queue, which ControllerAwareness.LateUpdate ages
+	/// out; entries left from an earlier, larger grid are thrown away.
 	/// </summary>
 	private bool take(Queue<int> queue, int limit, out int value)
 	{
@@ -163,7 +163,7 @@ public class CEAwareness : ConvexEvent
 				int entry = queue.Dequeue();
 				if (i == pick)
 					value = entry;
-				else
+				if (i != pick || (entry >= 0 && entry < limit))
 					queue.Enqueue(entry);
 			}
 

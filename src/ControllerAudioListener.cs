@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves the audio listener onto the cyclos or the camera when a cyclos is born, and returns it to
-/// its starting parent on tutorial end, skip, game over, restart or quit.
+/// its starting parent on tutorial end, skip or escape, game over, restart or quit.
 /// </summary>
 public class ControllerAudioListener : ControllerBase
 {
@@ -38,6 +38,16 @@ public class ControllerAudioListener : ControllerBase
 	{
 		base.onTutorialSkipClicked();
 		detachFromParent();
+	}
+
+	protected override void onPlatformEscape()
+	{
+		base.onPlatformEscape();
+		// Escape leaves the tutorial as Skip does (ModeController.onPlatformEscape).
+		if (gameState.currentState == GameState.Tutorial)
+		{
+			detachFromParent();
+		}
 	}
 
 	protected override void onCyclosBorn()

@@ -131,6 +131,7 @@ public class ControllerAwareness : ControllerBase
         int count = data.horizontalCellCount * data.verticalCellCount;
         // Holds every index from 0 to count-1 exactly once, so each sweep visits each cell once.
         cellTraversingTable = new int [count];
+        currentTraversingCellIndex = 0;
         
         for (int i = 0; i < count; ++i)
         {

@@ -57,7 +57,7 @@ public class LabelInGameTimer : GUIObject
 
         int second = (int)secondsRemaining;
         secondsRemaining -= second;
-        int cent = (int)(secondsRemaining * 100 + 0.5f);
+        int cent = (int)(secondsRemaining * 100);
 
         minutes.textLabel.text = string.Empty + minute + ":";
         seconds.textLabel.text = format2Digits(second);

@@ -221,12 +221,17 @@ namespace Game.Tests
 		public void J22_EscapeGoesBackOnEveryMenuScreen()
 		{
 			string output = RunWithPrefs("ModeMenu", new string[0], "wait 1", "tapon Mode002_ReactorMode", "wait 1", "key Escape", "wait 1",
-				"click OverviewOptions", "wait 1", "click OptionsStats", "wait 1", "key Escape", "wait 1", "key Escape", "wait 1",
-				"key Escape", "wait 1.5", "key Escape", "wait 1");
+				"click OverviewOptions", "wait 1", "click OptionsStats", "wait 1", "key Escape", "wait 1", "click OptionsTutorial", "wait 3",
+				"key Escape", "wait 3", "key Escape", "wait 1", "tapon Mode002_ReactorMode", "wait 1", "click ModeViewPlay", "wait 3", "show",
+				"key Space", "wait 3", "click RackupReturn", "wait 2", "key Escape", "wait 1.5", "key Escape", "wait 1");
 
 			string[] states = output.Split('\n').Where(l => l.StartsWith("STATE ")).ToArray();
 			Assert.Equal(new[] { "STATE None", "STATE Overview", "STATE ModeView", "STATE Overview", "STATE Options", "STATE Stats",
-				"STATE Options", "STATE Overview", "STATE Intro" }, states);
+				"STATE Options", "STATE Tutorial", "STATE Options", "STATE Overview", "STATE ModeView", "STATE Mode", "STATE Rackup",
+				"STATE Overview", "STATE Intro" }, states);
+			// After the tutorial, the mode still spawns, and the listener left with the tutorial carries the rackup's low-pass.
+			Assert.Contains("AUDIO ReactorActive", Block(output, "show"));
+			Assert.Contains("Low pass filter DISABLED", Block(output, "wait 2"));
 			Assert.Contains("QUIT", After(output, "key Escape"));
 			Assert.Contains("immersive mode", output);
 		}

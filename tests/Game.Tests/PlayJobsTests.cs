@@ -88,6 +88,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J07_TheMainModesPowerUpsSpawnAfterTheirFirstDelays()
+		{
+			Dictionary<string, string> saved;
+			Run("Mode001_MainMode", Played, new[] { "wait 32", "key Space", "wait 3", "key Space", "wait 3", "key Space", "wait 3" }, out saved);
+
+			foreach (string type in new[] { "Clock", "Life", "DoublePoints" })
+				Assert.True(saved.ContainsKey("Spawns/" + type), type + " spawns");
+		}
+
+		[Fact]
 		public void J08_PauseStopsTheClockAndRestartReloadsTheMode()
 		{
 			string output = GameRun.Run("Mode003_SpikeCluster", "wait 2", "key Escape", "wait 1", "show", "wait 1", "show",
@@ -108,8 +118,8 @@ namespace Game.Tests
 		/// <summary>A player's taps in Reactor mode from the overview: one reactor killed (90 points), then killed by one.</summary>
 		static readonly string[] ReactorGame =
 		{
-			"wait 1", "tapon Mode002_ReactorMode", "wait 1", "click ModeViewPlay", "wait 2", "wait 0.88", "tap 640 360", "wait 0.62",
-			"tap 640 360", "wait 0.62", "tap 640 360", "wait 3.02", "tap 640 360", "wait 0.60", "tap 640 360", "wait 5.04",
+			"wait 1", "tapon Mode002_ReactorMode", "wait 1", "click ModeViewPlay", "wait 2", "wait 1.74", "tap 640 360", "wait 0.66",
+			"tap 640 360", "wait 6.52", "tap 640 360", "wait 0.48", "tap 640 360", "wait 2.0",
 		};
 
 		[Fact]
@@ -193,7 +203,7 @@ namespace Game.Tests
 		[Fact]
 		public void J20_APickUpPlacesItsPointsEffectWhichIsRetired()
 		{
-			string output = GameRun.Run("Mode006_TimeLimit", "wait 2", "tap 640 360", "wait 1.7", "show", "wait 1.5", "show");
+			string output = GameRun.Run("Mode006_TimeLimit", "wait 2.7", "tap 640 360", "wait 1.7", "show", "wait 1.5", "show");
 
 			Assert.Equal("10", Text(Shown(output, 0), "PointsCollected(Clone)/Points"));
 			Assert.Equal("10", Text(Shown(output, 0), "InGameGUI/LabelScore"));
