@@ -275,8 +275,9 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The game state, every visible text and button, every playing sound and every object one can
-		/// tap through a camera.
+		/// The game state, every visible text and button, every playing sound, every object one can
+		/// tap through a camera, the mode camera, the background colour, the active effects from the
+		/// effect pools and the low-pass filter.
 		/// </summary>
 		void Show()
 		{
@@ -323,6 +324,30 @@ namespace Host
 				if (p != null)
 					output.WriteLine("TARGET " + go.name + " " + Mathf.RoundToInt(p.Value.x) + " " + Mathf.RoundToInt(p.Value.y));
 			}
+			foreach (GameObject go in EngineHost.AllGameObjects())
+			{
+				if (!go.activeInHierarchy)
+					continue;
+				if (go.GetComponent<CameraFollow>() != null && go.GetComponent<Camera>().enabled)
+					output.WriteLine("CAMERA " + go.name + " " + Numbers(go.transform.position.x, go.transform.position.y, go.transform.position.z)
+						+ " rotation " + Numbers(go.transform.eulerAngles.x, go.transform.eulerAngles.y, go.transform.eulerAngles.z));
+				if (go.GetComponent<Primitive>() != null)
+				{
+					Color c = go.GetComponent<Renderer>().material.GetColor("_MainColor");
+					output.WriteLine("BACKGROUND " + Numbers(c.r, c.g, c.b));
+				}
+				if (go.transform.parent == null && go.GetComponent<SoundEffect>() == null
+					&& Enum.IsDefined(typeof(SpecialFXType), go.name.Replace("(Clone)", "")))
+					output.WriteLine("EFFECT " + go.name + " " + Numbers(go.transform.position.x, go.transform.position.y));
+				AudioLowPassFilter lowPass = go.GetComponent<AudioLowPassFilter>();
+				if (lowPass != null)
+					output.WriteLine("LOWPASS " + (lowPass.enabled ? "on " : "off ") + Numbers(lowPass.cutoffFrequency));
+			}
+		}
+
+		static string Numbers(params float[] values)
+		{
+			return string.Join(" ", Array.ConvertAll(values, v => v.ToString("0.##", CultureInfo.InvariantCulture)));
 		}
 
 		static string Path(Transform t)

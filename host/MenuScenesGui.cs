@@ -234,7 +234,7 @@ namespace Host
 				stats.spawn = Build.Place(Build.Label("spawns", go.transform, ""), 300f, 0f);
 			}
 
-			var modes = Build.Place(Build.Ui("ModeStats", content.transform).transform, 300f, 100f);
+			var modes = Build.Place(Build.Ui("ModeStats", content.transform).transform, 200f, 100f);
 			row = 0;
 			foreach (ModeType m in Enum.GetValues(typeof(ModeType)))
 			{

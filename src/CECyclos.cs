@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Broadcasts the player's cyclos every frame.
+/// Broadcasts the player every frame.
 /// </summary>
 public class CECyclos : ConvexEvent
 {

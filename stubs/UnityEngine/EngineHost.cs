@@ -54,9 +54,20 @@ namespace UnityEngine
 			while (Time.realtimeSinceStartup < end) Engine.Frame();
 		}
 
+		/// <summary>As Unity does, a new touch takes the lowest finger id not held by a touch in the frames it lasts.</summary>
+		static int FreeFingerId(int frames)
+		{
+			HashSet<int> held = new HashSet<int>();
+			for (int i = 0; i < frames; i++)
+				foreach (Touch t in Input.At(i).touches) held.Add(t.fingerId);
+			int finger = 0;
+			while (held.Contains(finger)) finger++;
+			return finger;
+		}
+
 		public static void Tap(Vector2 screenPos)
 		{
-			int finger = Input.nextFingerId++;
+			int finger = FreeFingerId(2);
 			Input.At(0).touches.Add(new Touch(finger, screenPos, TouchPhase.Began));
 			Input.At(1).touches.Add(new Touch(finger, screenPos, TouchPhase.Ended));
 		}
@@ -64,7 +75,7 @@ namespace UnityEngine
 		public static void Swipe(Vector2 from, Vector2 to)
 		{
 			const int moves = 5;
-			int finger = Input.nextFingerId++;
+			int finger = FreeFingerId(moves + 2);
 			Input.At(0).touches.Add(new Touch(finger, from, TouchPhase.Began));
 			for (int i = 1; i <= moves; i++)
 				Input.At(i).touches.Add(new Touch(finger, Vector2.Lerp(from, to, i / (float)moves), TouchPhase.Moved));

@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		static readonly List<FrameInput> schedule = new List<FrameInput>();
 		static FrameInput current = new FrameInput();
-		internal static int nextFingerId;
 
 		public static Touch[] touches { get { return current.touches.ToArray(); } }
 
@@ -44,7 +43,6 @@ namespace UnityEngine
 		{
 			schedule.Clear();
 			current = new FrameInput();
-			nextFingerId = 0;
 		}
 	}
 }

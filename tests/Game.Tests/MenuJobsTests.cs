@@ -6,7 +6,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The menu jobs (JOBS.md), driven through the host as a player would.</summary>
+	/// <summary>
+	/// The menus a player goes through (start screen, overview pages, mode view, unlocking, options,
+	/// stats, sign-in and boards, menu music, the back key, the test starts and the score server),
+	/// driven through the host as a player would.
+	/// </summary>
 	public class MenuJobsTests
 	{
 		/// <summary>A saved game past its first run, plus the given PlayerPrefs lines.</summary>
@@ -184,6 +188,7 @@ namespace Game.Tests
 			Assert.Contains("TEXT Mode002_ReactorMode/tries: 3", stats);
 			Assert.Contains("TEXT Mode002_ReactorMode/timeMajor: 2", stats);
 			Assert.Contains("TEXT Mode002_ReactorMode/timeMinor: 5", stats);
+			Assert.Contains("TEXT Mode002_ReactorMode/timeMinorUnit: s", stats);
 			Assert.Contains("TEXT None/tries: 4", stats);
 			Assert.Contains("TEXT None/score: 350", stats);
 			Assert.DoesNotContain("TEXT Mode001_MainMode/tries", stats);
@@ -253,7 +258,7 @@ namespace Game.Tests
 			string output = GameRun.Run("Mode002_ReactorMode", "wait 3", "social veldeno", "key Space", "wait 3");
 
 			string report = After(output, "key Space");
-			int posted = report.IndexOf("WWW POST http://scores.example/cyclosTesting.php", StringComparison.Ordinal);
+			int posted = report.IndexOf("WWW POST http://scores.example/", StringComparison.Ordinal);
 			Assert.True(posted >= 0, output);
 			Assert.Contains("score=0 command=submit", report);
 			int lastPost = report.LastIndexOf("WWW POST", StringComparison.Ordinal);

@@ -8,7 +8,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The play jobs (JOBS.md), driven through the host as a player would.</summary>
+	/// <summary>
+	/// Playing the modes (spawns, lives, pause, rackup, tutorial, achievements, music and sounds,
+	/// effects, the beta session report and the debug aids), driven through the host as a player would.
+	/// </summary>
 	public class PlayJobsTests
 	{
 		const string Played = "PersistenceExists=1\nFirstRun=0\n";
@@ -127,7 +130,8 @@ namespace Game.Tests
 		{
 			Dictionary<string, string> saved;
 			string output = Run("ModeMenu", Played, ReactorGame.Concat(new[] { "show", "wait 3", "show", "click RackupReplay", "wait 2", "show",
-				"key Space", "wait 3", "show", "click RackupReturn", "wait 2" }), out saved);
+				"tap 640 360", "wait 0.2", "tap 640 360", "wait 0.2", "tap 640 360", "wait 0.2", "tap 640 360", "wait 0.2", "tap 640 360", "wait 0.2",
+				"key Space", "wait 3", "show", "click RackupReturn", "wait 2", "tapon Mode002_ReactorMode", "wait 1" }), out saved);
 
 			string over = Shown(output, 0), travelled = Shown(output, 1), replayed = Shown(output, 2), again = Shown(output, 3);
 			Assert.StartsWith("SHOW Rackup", over);
@@ -142,8 +146,10 @@ namespace Game.Tests
 			Assert.StartsWith("SHOW Rackup", again);
 			Assert.Equal("0", Text(again, "RackupGUI/RackupScoreText"));
 			Assert.Equal("90", Text(again, "RackupGUI/RackupBestScoreText"));
-			string afterReturn = output.Substring(output.LastIndexOf("> click RackupReturn", StringComparison.Ordinal));
-			Assert.EndsWith("STATE Overview", afterReturn.Split('\n').Last(l => l.StartsWith("STATE ")));
+			int returned = output.LastIndexOf("> click RackupReturn", StringComparison.Ordinal);
+			int chosen = output.LastIndexOf("> tapon Mode002_ReactorMode", StringComparison.Ordinal);
+			Assert.EndsWith("STATE Overview", output.Substring(returned, chosen - returned).Split('\n').Last(l => l.StartsWith("STATE ")));
+			Assert.Contains("STATE ModeView", output.Substring(chosen));
 			Assert.Equal("90", saved["ModeScore/Mode002_ReactorMode"]);
 			Assert.Equal("2", saved["ModePlayCount/Mode002_ReactorMode"]);
 			Assert.True(float.Parse(saved["ModePlayTime/Mode002_ReactorMode"], CultureInfo.InvariantCulture) > 12f);

@@ -9,7 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The rules of the messaging core and the GUI base classes (issues 5 and 6). Each test body
+	/// The rules the screens and modes rest on: game-state flags, persistence totals, level bounds and
+	/// awareness, messenger dispatch, the object pool and game buttons. Each test body
 	/// runs in a fresh AppDomain, since the engine and the Messenger are static.
 	/// </summary>
 	public class RulesTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The screens of issue 9: confirmation, credits, coupon, full-version store, screen flash.</summary>
+	/// <summary>The first-run welcome, quit and reset confirmations, credits, coupon, full-version store and screen flash.</summary>
 	public class ScreensTests
 	{
 		const string Played = "PersistenceExists=1\nFirstRun=0\n";
