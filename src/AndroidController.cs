@@ -68,11 +68,10 @@ public class AndroidController : ControllerBase {
 	}
 
 	private void initGoogleCodes() {
-		// An empty achievement list returns before the leaderboard codes are read, so leaderboards
-		// get no mapping either and reportScore would throw on lookup.
+		// An empty achievement list is logged; the leaderboard codes are still read.
 		if (_achievementGoogleCodes == null || _achievementGoogleCodes.Length == 0) {
 			loge ("12345: Achievement Google Codes either empty or null");
-			return;
+			_achievementGoogleCodes = new AchievementGoogleCode[0];
 		}
 
 		foreach(AchievementGoogleCode c in _achievementGoogleCodes) {
@@ -373,7 +372,7 @@ public class AndroidController : ControllerBase {
 				reportProgress(t, localProgress);
 			}
 
-			if(ach.IsIncremental && onlineProgress > localProgress) {
+			if(ach.IsIncremental && onlineProgress > Mathf.Max(localProgress, 0)) {
 				log ("12345: Sync NET->LOCAL: Progressing achievement: " + t);
 				persistenceData.achievementProgress[t] = onlineProgress;
 				postEvent(persistenceData);
@@ -400,18 +399,16 @@ public class AndroidController : ControllerBase {
 	private void loginInGooglePlay() {
         lastLoginAttemptTime = Time.realtimeSinceStartup;
 
-		// Reset straight after Authenticate returns, so the flag stays set only while that call
-		// runs; the callback may fire later.
+		// Set until the result arrives, which may be after Authenticate returns.
 		waitingToAuthenticate = true;
 		Social.localUser.Authenticate((bool success) => {
+			waitingToAuthenticate = false;
 			if (success) {
 				onSuccessfullLogin();
 			} else {
 				onFailedLogin();
 			}
 		});
-
-		waitingToAuthenticate = false;
 	}
 
 	private void onSuccessfullLogin() {
@@ -481,8 +478,11 @@ public class AndroidController : ControllerBase {
 					| SYSTEM_UI_FLAG_FULLSCREEN
 				);
 			
-			decorView.Call("setSystemUiVisibility", flags);
-			decorView.Dispose();
+			// Android takes system UI changes only on its UI thread, not on the game's.
+			currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
+				decorView.Call("setSystemUiVisibility", flags);
+				decorView.Dispose();
+			}));
 		}
 		catch
 		{

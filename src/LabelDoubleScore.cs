@@ -21,8 +21,8 @@ public class LabelDoubleScore : GUIObject
 
 
     /// <summary>
-    /// Latched from modeData and cleared only when a fade out completes. The red, longer, mirrored
-    /// exit is therefore used once per failure.
+    /// Latched from modeData, unless a fade out already runs, and cleared only when a fade out
+    /// completes. The red, longer, mirrored exit is therefore used once per failure.
     /// </summary>
     private bool doubleScoreFailed = false;
 
@@ -93,9 +93,12 @@ public class LabelDoubleScore : GUIObject
         }
     }
 
+    /// <summary>
+    /// Looks at the requested state, so a stop in the frame the fade in was asked for ends it too.
+    /// </summary>
     private void onDoubleScoreStop()
     {
-        if (state == State.Active)
+        if (_nextState == State.FadeIn || _nextState == State.Active)
         {
             state = State.FadeOut;
         }
@@ -105,7 +108,7 @@ public class LabelDoubleScore : GUIObject
     {
         base.onModeDataChanged();
 
-        if (modeData.doubleScoreFailed)
+        if (modeData.doubleScoreFailed && state != State.FadeOut)
         {
             doubleScoreFailed = true;
         }

@@ -289,12 +289,10 @@ public class MenuController : StateController
 			if (t.phase == TouchPhase.Began)
 			{
 				pointerDown(t.fingerId);
-				break;
 			}
 			else if (t.phase == TouchPhase.Ended)
 			{
 				pointerUp(t.fingerId);
-				break;
 			}
 		}
 #endif

@@ -8,7 +8,8 @@ using System.Collections.Generic;
 public class RackupTip : GameEntity {
 
 	/// <summary>
-	/// Static, so it is built once by the first Start to run and shared by every tip.
+	/// Static, so it is built by the first Start to run and shared by every tip; it is dropped when
+	/// a tip is destroyed, so a reloaded scene builds it again.
 	/// </summary>
 	private static List<RackupTip> tips = null;
 	/// <summary>
@@ -67,6 +68,11 @@ public class RackupTip : GameEntity {
 			deactivateAll ();
 		}
 		
+	}
+
+	protected override void OnDestroy () {
+		base.OnDestroy ();
+		tips = null;
 	}
 
 	private static void deactivateAll() {

@@ -18,8 +18,8 @@ public class TapToRetry : ControllerBase
 	{
 		base.Update ();
 
-		// GetMouseButton holds true each frame the button is down.
-		if(Input.GetMouseButton(0) && levelToLoad != string.Empty) {
+		// GetMouseButtonDown is true only in the frame the button goes down, so a tap loads once.
+		if(Input.GetMouseButtonDown(0) && levelToLoad != string.Empty) {
 			Application.LoadLevel(levelToLoad);
 			
 			postEvent(new CEGameEvent(CEGameEvent.Type.Reset));

@@ -17,8 +17,7 @@ public class TutorialBubbleKillEnemy : TutorialBubble {
         TutorialEnemy te = go.GetComponent<TutorialEnemy>();
         if (te != null) {
             this.gameObjectsKilled.Add(go);
-            // The threshold is the literal 2, not numberOfEnemiesToWaitFor.
-            if (this.gameObjectsKilled.Count >= 2) {
+            if (this.gameObjectsKilled.Count >= numberOfEnemiesToWaitFor) {
                 this.goalAchieved();
             }
         }

@@ -163,6 +163,10 @@ public class ZoomInGUIController : GUIController
 		base.leaveFadeOut();
 		
 		this.zoomInComponent.leaveFadeOut();
+		this.zoomInModeName.leaveFadeOut();
+		this.zoomInScoreNumber.leaveFadeOut();
+		this.zoomInScoreLabel.leaveFadeOut();
+		this.zoomInNextScoreNumber.leaveFadeOut();
 		// Disabled last, after the menu component has finished its fade-out.
 		this.canvas.enabled = false;
 	}

@@ -23,6 +23,11 @@ namespace UnityEngine
 			return button == 0 && current.touches.Exists(t => t.phase != TouchPhase.Ended);
 		}
 
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && current.touches.Exists(t => t.phase == TouchPhase.Began);
+		}
+
 		internal static FrameInput At(int offset)
 		{
 			while (schedule.Count <= offset) schedule.Add(new FrameInput());

@@ -197,8 +197,16 @@ namespace Game.Tests
 		[Fact]
 		public void J18_SignedInAtStartAndTheBoardsAndAchievementsShow()
 		{
-			string output = RunWithPrefs("ModeMenu", new string[0], "wait 1", "click OverviewLeaderboards", "click OverviewAchievements",
-				"tapon Mode002_ReactorMode", "wait 1", "click OverviewLeaderboards");
+			// LikeUs is hidden here and unrevealed online, so the sync leaves it hidden.
+			string prefs = Prefs("AchievementProgress/LikeUs=-1");
+			string output;
+			try
+			{
+				output = GameRun.Run("ModeMenu", new[] { "wait 1", "click OverviewLeaderboards", "click OverviewAchievements",
+					"tapon Mode002_ReactorMode", "wait 1", "click OverviewLeaderboards" }, prefs);
+				Assert.Equal("-1", Saved(prefs)["AchievementProgress/LikeUs"]);
+			}
+			finally { File.Delete(prefs); }
 
 			Assert.Contains("Successfully logged in", Block(output, "wait 1"));
 			Assert.Contains("GooglePlay leaderboards UI", Block(output, "click OverviewLeaderboards"));

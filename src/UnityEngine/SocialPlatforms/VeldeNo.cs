@@ -371,9 +371,7 @@ namespace UnityEngine.SocialPlatforms
 				{
 					if(request.callback != null)
 					{
-						// Reports true whenever the request finishes, without checking the
-						// response for an error.
-						request.callback(true);
+						request.callback(string.IsNullOrEmpty(request.request.error));
 					}
 					pendingRequests.Remove (request);
 				}
