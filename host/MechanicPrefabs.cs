@@ -201,8 +201,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Segments follow an Archimedean spiral around the object's origin. SpiralSegment places its
-		/// box from the parent's rotation only, so spirals are spawned at the world centre.
+		/// Segments follow an Archimedean spiral around the object's origin.
 		/// </summary>
 		static GameObject Spiral()
 		{

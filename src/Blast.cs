@@ -61,7 +61,8 @@ public class Blast : GameEntity
 		updateExplosion();
 		updateFadeOut();
 		
-		checkForSpiral();
+		if (collider2D.enabled)
+			checkForSpiral();
 	}
 	#endregion
 	

@@ -86,6 +86,13 @@ public class ControllerAwareness : ControllerBase
         data.horizontalCellCount = 
         data.verticalCellCount = 0;
         data.valid = false;
+
+        // Queued free spots are indices into the dropped grid.
+        data.onScreen.Clear();
+        data.offScreen.Clear();
+        data.offBounds.Clear();
+        data.freeRows.Clear();
+        data.freeColumns.Clear();
     }
 
     private void initializeAwareness()

@@ -61,9 +61,8 @@ public class EffectRotator : MessageBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// Quaternion.Euler takes degrees, so the radian rate here turns the object about
-		// 360/(2*pi) times slower than hertz suggests.
-		objectToRotate.rotation *= Quaternion.Euler(0.0f, 0.0f, angularVelocity * Time.deltaTime);
+		// Quaternion.Euler takes degrees, so the radian rate is converted first.
+		objectToRotate.rotation *= Quaternion.Euler(0.0f, 0.0f, angularVelocity * Mathf.Rad2Deg * Time.deltaTime);
 	}
 	#endregion
 }

@@ -13,9 +13,9 @@ public class Envelope
 		// Needs a non-empty values array; t outside 0..1 returns the end values.
 		if (t <= 0.0f) return values[0];
 		if (t >= 1.0f) return values[values.Length-1];
-		// Example: four values and t = 0.6 gives v = 2.4, blending values[2] and values[3] at 0.4
+		// Example: four values and t = 0.6 gives v = 1.8, blending values[1] and values[2] at 0.8
 		// with a cosine ease.
-		float v = t * values.Length;
+		float v = t * (values.Length - 1);
 		int i = (int)v;
 		t = v - i;
 		

@@ -122,7 +122,9 @@ public class GameEntity : MessageBehaviour
     /// </summary>
     protected Vector3 getOffBoundsSpawnPosition()
     {
-        // Throws if levelBounds has not arrived yet, since it is not checked for null here.
+        // Before levelBounds arrives there is no range, so the origin is given.
+        if(levelBounds == null)
+            return Vector3.zero;
         if(!levelBounds.valid)
         {
             Debug.LogError(levelBounds.error);
@@ -497,10 +499,7 @@ public class GameEntity : MessageBehaviour
     protected virtual void onWillQuitNow() { }
     protected virtual void onJustQuitted() { }
     protected virtual void onSocialSuccessfullLogin() { }
-    /// <summary>
-    /// Not virtual, so subclasses cannot react to a failed social login.
-    /// </summary>
-    protected void onSocialFailedLogin() { }
+    protected virtual void onSocialFailedLogin() { }
     protected virtual void onSpawnableDied(GameObject go) {}
     protected virtual void onCycledEnemy(GameObject go) {}
     

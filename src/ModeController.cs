@@ -412,8 +412,8 @@ public class ModeController : ControllerBase
     }
 
     /// <summary>
-    /// Banks the doubled pot unless a death failed it, then resets the pot and failed flag for the
-    /// next bonus.
+    /// Banks the doubled pot unless a death failed it, then resets the pot, the seconds left and the
+    /// failed flag for the next bonus.
     /// </summary>
     void onDoubleScoreEnd()
     {
@@ -426,6 +426,7 @@ public class ModeController : ControllerBase
         checkGiveFreeLifeForScore();
 
         data.doubleScore = 0;
+        data.doubleScoreSecondsRemaining = 0;
         data.doubleScoreFailed = false;
 
         // Update data

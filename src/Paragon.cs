@@ -292,6 +292,9 @@ public class Paragon : Spawnable {
 
 	void OnDestroy() {
 		allParagons.Remove(this);
+		for(int i = 0; i < allParagons.Count; ++i) {
+			allParagons[i].paragonIndex = i;
+		}
 	}
 
 	private void enumerateAnchors() {
@@ -358,7 +361,9 @@ public class Paragon : Spawnable {
 			return;
 		}
 
-		addJoin(closestParagon, p0, p1);
+		if(!addJoin(closestParagon, p0, p1)) {
+			return;
+		}
 
 		playSpecialFX(SpecialFXType.ParagonLink, (p0.transform.position + p1.transform.position) * 0.5f);
 		playRandomSoundFX(linkSound);
@@ -415,8 +420,7 @@ public class Paragon : Spawnable {
 		occupyAwareness(transform.position, 2f);
 
 		// Spreads the O(n) peer search so each piece scans once every allParagons.Count frames.
-		// The index is fixed at Start, so removals in OnDestroy can leave two pieces sharing a
-		// slot or one never matching.
+		// OnDestroy renumbers the pieces, so every slot keeps exactly one piece.
 		if(Time.frameCount % allParagons.Count == paragonIndex) {
 			findClosestParagon();
 		}

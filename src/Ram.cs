@@ -373,7 +373,7 @@ public class Ram : Spawnable
 			dest.Normalize();
 			// Points the ram at the player at spawn so its first search starts already roughly
 			// aimed.
-			transform.rotation = Quaternion.FromToRotation(transform.up, dest);
+			transform.rotation = Quaternion.FromToRotation(transform.up, dest) * transform.rotation;
 		}
 	}
 

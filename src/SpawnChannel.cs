@@ -68,13 +68,18 @@ public class SpawnChannel : GameEntity
     Status _status = Status.None;
 
     /// <summary>
-    /// Only OuterRing, Row, Column and the random-position modes can fail here; None and Max always
-    /// return false, so such a channel never leaves Update's first check.
+    /// Only Row, Column and the random-position modes can fail here; None and Max always return
+    /// false, so such a channel never leaves Update's first check. OuterRing is always ready and is
+    /// not asked, since asking steps the ring.
     /// </summary>
     bool readyToBegin
     {
         get
         {
+            if (spawnPosition == SpawnPosition.OuterRing)
+            {
+                return true;
+            }
             Vector3 v;
             if (!getSpawnPosition(spawnPosition, out v))
             {
@@ -451,7 +456,7 @@ public class SpawnChannel : GameEntity
             status = Status.InitialDelay;
         }
 
-        // Resumes only once the player is neither dying nor in prespawn; time still accrues while
+        // Resumes only once the player is neither dying nor in prespawn; nothing runs while
         // waiting.
         if (status == Status.WaitingForCyclosToRespawn)
         {
@@ -462,6 +467,10 @@ public class SpawnChannel : GameEntity
             if (cyclos.spawnState != Spawnable.SpawnState.Dying && cyclos.spawnState != Spawnable.SpawnState.Prespawn)
             {
                 status = Status.Active;
+            }
+            else
+            {
+                return;
             }
         }
 
@@ -743,7 +752,7 @@ public class SpawnChannel : GameEntity
 
     void onPeriodEnd()
     {
-        _spawnsRemainingPriority2 = _spawnsRemainingPriority1;
+        _spawnsRemainingPriority2 += _spawnsRemainingPriority1;
         _spawnsRemainingPriority1 = 0;
 
         periodsRemainingToRaiseQuantity--;

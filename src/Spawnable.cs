@@ -516,11 +516,11 @@ public class Spawnable : Mechanic
 	}
 
 	/// <summary>
-	/// Unlike the player path, there is no isAlive check here, so points are added again on each
-	/// call; kill() then does nothing if already dying.
+	/// Like the player path, only a live spawnable is hit, so a second blast scores nothing.
 	/// </summary>
 	public virtual void hitByBlast()
 	{
+		if(!isAlive) return;
 		onKilledByBlast();
 		kill();
 	}

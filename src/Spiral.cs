@@ -11,8 +11,8 @@ public class Spiral : Spawnable
 		}
 		set
 		{
-			// The material is only updated on a change greater than 0.01.
-			if (Mathf.Abs(_textureScroll - value) > 0.01f)
+			// The material is only updated once the value has moved more than 0.01 from what it holds.
+			if (Mathf.Abs(renderer.material.GetFloat("_ScrollValue") - value) > 0.01f)
 			{
 				renderer.material.SetFloat("_ScrollValue", value);
 			}

@@ -120,7 +120,7 @@ public class SpiralSegment : MessageBehaviour
 	
 	void updateSizeAndPosition()
 	{
-		Vector3 initialPosition = transform.parent.TransformVector(initialLocalPosition);
+		Vector3 initialPosition = transform.parent.TransformPoint(initialLocalPosition);
 		
 		float clampedStart = Mathf.Max(startValue, spiral.spiralStart);
 		float clampedStop = Mathf.Min(stopValue, spiral.spiralStop);

@@ -117,7 +117,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal Vector3 TransformPoint(Vector3 p)
+		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 r = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, p);
 			return HasParent ? parentTransform.TransformPoint(r) : r;
@@ -127,12 +127,6 @@ namespace UnityEngine
 		{
 			Vector3 q = HasParent ? parentTransform.InverseTransformPoint(p) : p;
 			return Divide(Quaternion.Inverse(localRotationValue) * (q - localPositionValue), localScaleValue);
-		}
-
-		public Vector3 TransformVector(Vector3 v)
-		{
-			Vector3 r = localRotationValue * Vector3.Scale(localScaleValue, v);
-			return HasParent ? parentTransform.TransformVector(r) : r;
 		}
 
 		static Vector3 Divide(Vector3 a, Vector3 b)

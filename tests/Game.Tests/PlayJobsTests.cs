@@ -118,11 +118,12 @@ namespace Game.Tests
 			Assert.Equal("0", Text(restarted, "InGameGUI/LabelScore"));
 		}
 
-		/// <summary>A player's taps in Reactor mode from the overview: one reactor killed (90 points), then killed by one.</summary>
+		/// <summary>A player's taps in Reactor mode from the overview: one reactor killed (60 points), then killed by one.</summary>
 		static readonly string[] ReactorGame =
 		{
-			"wait 1", "tapon Mode002_ReactorMode", "wait 1", "click ModeViewPlay", "wait 2", "wait 1.74", "tap 640 360", "wait 0.66",
-			"tap 640 360", "wait 6.52", "tap 640 360", "wait 0.48", "tap 640 360", "wait 2.0",
+			"wait 1", "tapon Mode002_ReactorMode", "wait 1", "click ModeViewPlay", "wait 2", "wait 2.31", "tap 640 360", "wait 2.79",
+			"tap 640 360", "wait 0.85", "tap 640 360", "wait 0.73", "tap 640 360", "wait 2.95", "tap 640 360", "wait 3.53",
+			"tap 640 360", "wait 2.58", "tap 640 360", "wait 0.89", "tap 640 360", "wait 1.5",
 		};
 
 		[Fact]
@@ -135,22 +136,22 @@ namespace Game.Tests
 
 			string over = Shown(output, 0), travelled = Shown(output, 1), replayed = Shown(output, 2), again = Shown(output, 3);
 			Assert.StartsWith("SHOW Rackup", over);
-			Assert.Equal("90", Text(over, "RackupGUI/RackupScoreText"));
+			Assert.Equal("60", Text(over, "RackupGUI/RackupScoreText"));
 			Assert.Equal("0", Text(over, "RackupGUI/RackupBestScoreText"));
 			Assert.Equal("0", Text(over, "RackupGUI/RackupYourTotalText"));
 			Assert.Matches(@"TEXT RackupTips/RackupTip\d: \w", over);
-			Assert.Equal("90", Text(travelled, "RackupGUI/RackupBestScoreText"));
-			Assert.Equal("190", Text(travelled, "RackupGUI/RackupYourTotalText"));
+			Assert.Equal("60", Text(travelled, "RackupGUI/RackupBestScoreText"));
+			Assert.Equal("160", Text(travelled, "RackupGUI/RackupYourTotalText"));
 			Assert.StartsWith("SHOW Mode", replayed);
 			Assert.Equal("0", Text(replayed, "InGameGUI/LabelScore"));
 			Assert.StartsWith("SHOW Rackup", again);
 			Assert.Equal("0", Text(again, "RackupGUI/RackupScoreText"));
-			Assert.Equal("90", Text(again, "RackupGUI/RackupBestScoreText"));
+			Assert.Equal("60", Text(again, "RackupGUI/RackupBestScoreText"));
 			int returned = output.LastIndexOf("> click RackupReturn", StringComparison.Ordinal);
 			int chosen = output.LastIndexOf("> tapon Mode002_ReactorMode", StringComparison.Ordinal);
 			Assert.EndsWith("STATE Overview", output.Substring(returned, chosen - returned).Split('\n').Last(l => l.StartsWith("STATE ")));
 			Assert.Contains("STATE ModeView", output.Substring(chosen));
-			Assert.Equal("90", saved["ModeScore/Mode002_ReactorMode"]);
+			Assert.Equal("60", saved["ModeScore/Mode002_ReactorMode"]);
 			Assert.Equal("2", saved["ModePlayCount/Mode002_ReactorMode"]);
 			Assert.True(float.Parse(saved["ModePlayTime/Mode002_ReactorMode"], CultureInfo.InvariantCulture) > 12f);
 			Assert.Equal("1", saved["Kills/Reactor"]);
@@ -209,7 +210,7 @@ namespace Game.Tests
 		[Fact]
 		public void J20_APickUpPlacesItsPointsEffectWhichIsRetired()
 		{
-			string output = GameRun.Run("Mode006_TimeLimit", "wait 2.7", "tap 640 360", "wait 1.7", "show", "wait 1.5", "show");
+			string output = GameRun.Run("Mode006_TimeLimit", "wait 1.7", "tap 640 360", "wait 1.7", "show", "wait 1.5", "show");
 
 			Assert.Equal("10", Text(Shown(output, 0), "PointsCollected(Clone)/Points"));
 			Assert.Equal("10", Text(Shown(output, 0), "InGameGUI/LabelScore"));

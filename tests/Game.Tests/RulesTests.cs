@@ -168,6 +168,133 @@ namespace Game.Tests
 			});
 		}
 
+		/// <summary>Hands the mode a double-points pick-up of that length, as a collected one does.</summary>
+		static void CollectDoublePoints(float duration)
+		{
+			var go = new GameObject("DoublePoints");
+			go.SetActive(false);
+			go.AddComponent<DoublePoints>().duration = duration;
+			Messenger.instance.postEvent(new CEGameEvent(CEGameEvent.Type.CyclosCollected, go, MechanicType.DoublePoints));
+		}
+
+		[Fact]
+		public void DoubleScoreEndsWithADeathStartsAgainAndItsLabelFadesAway()
+		{
+			Isolated(() =>
+			{
+				CEModeData data = null;
+				Messenger.instance.registerEventListener(typeof(CEModeData), e => data = (CEModeData)e);
+				Boot("Mode001_MainMode");
+				EngineHost.Run(2f);
+				var label = (LabelDoubleScore)UnityEngine.Object.FindObjectOfType(typeof(LabelDoubleScore));
+				Action labelGone = () =>
+				{
+					for (int i = 0; i < 25; i++)
+					{
+						EngineHost.Frame();
+						Assert.Equal(0f, label.textLabel.color.a);
+					}
+				};
+
+				// The player dies before the label has begun to fade in.
+				CollectDoublePoints(10f);
+				Assert.True(data.doubleScoreEnabled);
+				EngineHost.PressKey(KeyCode.Space);
+				EngineHost.Run(5f);
+				Assert.False(data.doubleScoreEnabled);
+				labelGone();
+
+				// A new pick-up after the death starts a new bonus, which ends while its label still fades in.
+				CollectDoublePoints(0.5f);
+				Assert.True(data.doubleScoreEnabled);
+				EngineHost.Run(3f);
+				Assert.False(data.doubleScoreEnabled);
+				labelGone();
+			});
+		}
+
+		[Fact]
+		public void SpawnChannelsWaitWhileThePlayerDies()
+		{
+			Isolated(() =>
+			{
+				var born = new List<MechanicType>();
+				Messenger.instance.registerEventListener(typeof(CESpawnable), e =>
+				{
+					var s = (CESpawnable)e;
+					if (s.type == CESpawnable.Type.Birth && !(s.spawnable is Cyclos))
+						born.Add(s.spawnable.type);
+				});
+				Boot("Mode001_MainMode");
+				EngineHost.Run(9f);
+				var cyclos = (Cyclos)UnityEngine.Object.FindObjectOfType(typeof(Cyclos));
+				EngineHost.PressKey(KeyCode.Space);
+				EngineHost.Frame();
+				for (int frames = 0; ; frames++)
+				{
+					born.Clear();
+					EngineHost.Frame();
+					if (cyclos.spawnState != Spawnable.SpawnState.Dying)
+					{
+						Assert.True(frames > 10);
+						break;
+					}
+					Assert.True(born.Count == 0, string.Join(",", born) + " born at " + Time.time);
+				}
+				EngineHost.Run(5f);
+				Assert.NotEmpty(born);
+			});
+		}
+
+		[Fact]
+		public void ABlastTurnsItsDisksAndScoresEachSpawnableOnce()
+		{
+			Isolated(() =>
+			{
+				var scores = new List<int>();
+				Messenger.instance.registerEventListener(typeof(CEScore), e => scores.Add(((CEScore)e).points));
+				Boot("Mode002_ReactorMode");
+				EngineHost.Run(4f);
+
+				var blast = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Vfx/Blast"));
+				blast.SetActive(true);
+				Transform disk = blast.GetComponentInChildren<EffectRotator>().transform;
+				float hertz = disk.GetComponent<EffectRotator>().hertz;
+				EngineHost.Run(0.25f / hertz);
+				Assert.InRange(disk.eulerAngles.z, 80f, 100f);
+
+				Spawnable reactor = EngineHost.AllGameObjects().Select(go => go.GetComponent<Reactor>())
+					.First(r => r != null && r.gameObject.activeInHierarchy && r.spawnState == Spawnable.SpawnState.Alive);
+				scores.Clear();
+				reactor.hitByBlast();
+				reactor.hitByBlast();
+				EngineHost.Frame();
+				reactor.hitByBlast();
+				Assert.Single(scores.Where(points => points > 0));
+			});
+		}
+
+		[Fact]
+		public void ARespawnedRamTurnsToThePlayer()
+		{
+			Isolated(() =>
+			{
+				Boot("Mode008_Rams");
+				EngineHost.Run(2f);
+				var cyclos = (Cyclos)UnityEngine.Object.FindObjectOfType(typeof(Cyclos));
+				foreach (GameObject go in EngineHost.AllGameObjects().Where(go => go.GetComponent<Ram>() != null))
+					go.transform.rotation = Quaternion.Euler(0f, 0f, 150f);
+				var request = new CEMechanic(MechanicType.Ram, new Vector3(12f, 5f, 0f));
+				Messenger.instance.postEvent(request);
+				var ram = ((CRMechanic)Assert.Single(request.Responses)).mechanic.GetComponent<Ram>();
+				while (ram.spawnState != Spawnable.SpawnState.Spawn)
+					EngineHost.Frame();
+				Vector3 toPlayer = cyclos.transform.position - ram.transform.position;
+				toPlayer.z = 0f;
+				Assert.True(Vector3.Dot(ram.transform.up, toPlayer.normalized) > 0.99f, ram.transform.up + " to " + toPlayer);
+			});
+		}
+
 		[Fact]
 		public void MessengerDispatchWhileListenersChange()
 		{
