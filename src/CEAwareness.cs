@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -96,7 +97,7 @@ public class CEAwareness : ConvexEvent
 		p = Vector3.zero;
 
 		int y;
-		if (!take(freeRows, verticalCellCount, out y))
+		if (!take(freeRows, out y))
 			return false;
 
 		p = getCellCenter(0, y);
@@ -112,7 +113,7 @@ public class CEAwareness : ConvexEvent
 		p = Vector3.zero;
 
 		int x;
-		if (!take(freeColumns, horizontalCellCount, out x))
+		if (!take(freeColumns, out x))
 			return false;
 
 		p = getCellCenter(x, 0);
@@ -139,7 +140,7 @@ public class CEAwareness : ConvexEvent
 		p = Vector3.zero;
 
 		int index;
-		if (!take(queue, horizontalCellCount * verticalCellCount, out index))
+		if (!take(queue, out index))
 			return false;
 
 		p = getCellCenter(cellX(index), cellY(index));
@@ -148,29 +149,15 @@ public class CEAwareness : ConvexEvent
 
 	/// <summary>
 	/// Draws a random entry and leaves it in the queue, which ControllerAwareness.LateUpdate ages
-	/// out; entries left from an earlier, larger grid are thrown away.
+	/// out.
 	/// </summary>
-	private bool take(Queue<int> queue, int limit, out int value)
+	private bool take(Queue<int> queue, out int value)
 	{
 		value = 0;
+		if (!valid || queue.Count == 0)
+			return false;
 
-		while (valid && queue.Count > 0)
-		{
-			int pick = Random.Range(0, queue.Count);
-			int count = queue.Count;
-			for (int i = 0; i < count; ++i)
-			{
-				int entry = queue.Dequeue();
-				if (i == pick)
-					value = entry;
-				if (i != pick || (entry >= 0 && entry < limit))
-					queue.Enqueue(entry);
-			}
-
-			if (value >= 0 && value < limit)
-				return true;
-		}
-
-		return false;
+		value = queue.ElementAt(Random.Range(0, queue.Count));
+		return true;
 	}
 }
