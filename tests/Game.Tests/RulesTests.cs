@@ -270,7 +270,7 @@ namespace Game.Tests
 				reactor.hitByBlast();
 				EngineHost.Frame();
 				reactor.hitByBlast();
-				Assert.Single(scores.Where(points => points > 0));
+				Assert.Single(scores, points => points > 0);
 			});
 		}
 
