@@ -141,8 +141,8 @@ public class ControllerAchievementUnlock : ControllerBase
 		// two.
 		if (progress > 0)
 		{
-			CEAchievementProgress progressEvent2 = new CEAchievementProgress(t, progress);
-			postEvent(progressEvent2);
+			CEAchievementProgress progressEvent = new CEAchievementProgress(t, progress);
+			postEvent(progressEvent);
 		}
 
 		persistenceData.achievementProgress[t] = progress;
