@@ -178,12 +178,12 @@ public class ControllerPersistence : ControllerBase
     /// </summary>
     private void repairDictionary<K, V>(Dictionary<K, V> d, V defaultValue)
     {
-        List<K> modeTypes = System.Enum.GetValues(typeof(K)).Cast<K>().ToList();
+        List<K> keys = System.Enum.GetValues(typeof(K)).Cast<K>().ToList();
         // The index bounds depend on enum declaration order, not on the numeric values.
-        for(int i = 1; i < modeTypes.Count - 1; ++i)
+        for(int i = 1; i < keys.Count - 1; ++i)
         {
-            K modeType = modeTypes[i];
-            if (!d.ContainsKey(modeType)) d[modeType] = defaultValue;
+            K key = keys[i];
+            if (!d.ContainsKey(key)) d[key] = defaultValue;
         }
     }
 
