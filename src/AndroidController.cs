@@ -109,8 +109,8 @@ public class AndroidController : ControllerBase {
 	}
 
 	private void leaderboardEventListener(ConvexEvent e) {
-		CELeaderboard s = e as CELeaderboard;
-		reportScore (s.type, s.score);
+		CELeaderboard leaderboardEvent = e as CELeaderboard;
+		reportScore (leaderboardEvent.type, leaderboardEvent.score);
 	}
 
 	private void menuEventEventListener(ConvexEvent e) {
