@@ -39,7 +39,7 @@ public class AchievementJudgeUBounce : AchievementJudge {
 	}
 
 	void reset() {
-		corners[0] = corners[1] = corners[2] = corners[3] = false;
+		corners[topLeft] = corners[topRight] = corners[bottomRight] = corners[bottomLeft] = false;
 		startedUBounce = false;
 		lastVisitedCorner = -1;
 		lastBounceTime = 0.0f;
