@@ -67,21 +67,21 @@ public class LabelInGameTimer : GUIObject
     private void findComponents()
     {
         GUIObject[] labels = GetComponentsInChildren<GUIObject>();
-        foreach (GUIObject glo in labels)
+        foreach (GUIObject label in labels)
         {
             // Name checks ignore case and don't exclude each other. A child whose name contains
             // two keys fills both slots, and a later match replaces an earlier one.
-            if (glo.name.ToLower().Contains("minute"))
+            if (label.name.ToLower().Contains("minute"))
             {
-                minutes = glo;
+                minutes = label;
             }
-            if (glo.name.ToLower().Contains("second"))
+            if (label.name.ToLower().Contains("second"))
             {
-                seconds = glo;
+                seconds = label;
             }
-            if (glo.name.ToLower().Contains("cent"))
+            if (label.name.ToLower().Contains("cent"))
             {
-                cents = glo;
+                cents = label;
             }
         }
 

@@ -242,10 +242,10 @@ public class MenuController : StateController
 		RaycastHit rh;
 		if (Physics.Raycast(r, out rh))
 		{
-			ModeButton bn = rh.collider.GetComponent<ModeButton>();
-			if (bn != null)
+			ModeButton modeButton = rh.collider.GetComponent<ModeButton>();
+			if (modeButton != null)
 			{
-				onModeButtonTap(bn);
+				onModeButtonTap(modeButton);
 			}
 		}
 	}
@@ -516,12 +516,12 @@ public class MenuController : StateController
 	{
 	}
 	
-	private void onModeButtonTap(ModeButton bn)
+	private void onModeButtonTap(ModeButton modeButton)
 	{
 		// Reaction to touching a mode button
-		currentlyFocusedModeButton = bn;
+		currentlyFocusedModeButton = modeButton;
 		
-		postEvent(new CEMenuEvent(CEMenuEvent.Type.ModeButtonClicked, bn));
+		postEvent(new CEMenuEvent(CEMenuEvent.Type.ModeButtonClicked, modeButton));
 		pushGameState(GameState.ModeView, 0.5f);
 	}
 	

@@ -71,12 +71,12 @@ public class OverviewGUIController : GUIController {
 	//=============================================================================
 	private void pagerEventListener(ConvexEvent e) {
 
-		CEPager ceve = e as CEPager;
+		CEPager pagerEvent = e as CEPager;
 
 		// Example: page 0 of 3 gives previous off and next on; page 2 of 3 gives previous on and
 		// next off. A single page turns both off.
-		previousButtonHasPage = (ceve.currentPage > 0);
-		nextButtonHasPage = (ceve.currentPage < ceve.pageCount-1);
+		previousButtonHasPage = (pagerEvent.currentPage > 0);
+		nextButtonHasPage = (pagerEvent.currentPage < pagerEvent.pageCount-1);
 		updatePreviousNextButtons();
 
 	}
