@@ -104,7 +104,7 @@ public class LoadingScreenGUIController : GUIController
                 completed += 1;
             }
 
-            return 100f * Mathf.Clamp01((float)completed / (float)total);
+            return 100f * Mathf.Clamp01((float)completed / total);
         }
     }
     private void loadingStateEventListener(ConvexEvent e)
