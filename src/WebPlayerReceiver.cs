@@ -147,8 +147,8 @@ public class WebPlayerReceiver : GameEntity {
 	}
 
 	void tutorialEventListener(ConvexEvent e){
-		var cet = e as CETutorial;
-		if(cet.type == CETutorial.Type.TutorialEnd){
+		var tutorialEvent = e as CETutorial;
+		if(tutorialEvent.type == CETutorial.Type.TutorialEnd){
 			onTutorialEnd();
 		}
 	}
