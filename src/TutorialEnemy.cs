@@ -52,14 +52,14 @@ public class TutorialEnemy : TutorialObject {
         }
     }
 
-    protected override void onCyclosKilledEnemy(GameObject gameObject) {
-        base.onCyclosKilledEnemy(gameObject);
+    protected override void onCyclosKilledEnemy(GameObject killedObject) {
+        base.onCyclosKilledEnemy(killedObject);
         // Kills before EnableEnemies are ignored, so the dummy cannot be removed early.
         if (!this.started) {
             return;
         }
         // The kill event goes to every listener; only the dummy that was hit reacts.
-        if (gameObject == this.gameObject) {
+        if (killedObject == this.gameObject) {
             this.playSpecialFX(SpecialFXType.TutorialDummy);
             this.gameObject.SetActive(false);
         }

@@ -80,6 +80,6 @@ public class TutorialObject : GameEntity {
     protected virtual void onCyclosCollectedDot() {
     }
 
-    protected virtual void onCyclosKilledEnemy(GameObject gameObject) {
+    protected virtual void onCyclosKilledEnemy(GameObject killedObject) {
     }
 }
