@@ -16,8 +16,8 @@ public class Boundary : GameEntity
 
 	private void backgroundEventListener(ConvexEvent e)
 	{
-		CEBackground cebh = e as CEBackground;
-		renderer.material.SetColor("_MainColor", processColor(cebh.color));
+		CEBackground backgroundEvent = e as CEBackground;
+		renderer.material.SetColor("_MainColor", processColor(backgroundEvent.color));
 	}
 
 	private Color processColor(Color c)
