@@ -121,7 +121,7 @@ public class Cyclos : Spawnable {
 		if (pauseButtonGo == null) Debug.LogError("Failed to find pauseButton gameObject!");
 		else pauseButton = pauseButtonGo.GetComponent<RectTransform>();
 		if (pauseButton == null) Debug.LogError("Object pauseButton does NOT have a RectTransform component!");
-		boundaryMask = LayerMask.NameToLayer("Boundary");
+		boundaryLayerIndex = LayerMask.NameToLayer("Boundary");
 		registerEventListeners();
 		
 		circleCollider = GetComponent<CircleCollider2D>();
@@ -347,7 +347,7 @@ public class Cyclos : Spawnable {
 	}
 	int accumulatedPoints;
 	float lastPointAccumulationTime;
-	int boundaryMask;
+	int boundaryLayerIndex;
 
 	public float textureScrollSpeed = 10.0f;
 	void updateTextureScroll () {
