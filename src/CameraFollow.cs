@@ -81,7 +81,7 @@ public class CameraFollow : Mechanic
 			// keep the axes uncorrelated.
 			float x = Mathf.PerlinNoise (100, Time.time * shakeSpeed) * 2 - 1;
 			float y = Mathf.PerlinNoise (200, Time.time * shakeSpeed) * 2 - 1;
-			return new Vector3 ((float)x, (float)y, 0);
+			return new Vector3 (x, y, 0);
 		}
 	}
 
@@ -90,7 +90,7 @@ public class CameraFollow : Mechanic
 		get
 		{
 			float x = Mathf.PerlinNoise (300, Time.time * shakeSpeed) * 2 - 1;
-			return new Vector3 (0, 0f, (float)x);
+			return new Vector3 (0, 0f, x);
 		}
 	}
 
