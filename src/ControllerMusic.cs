@@ -333,7 +333,7 @@ public class ControllerMusic : ControllerBase
 		float t = Mathf.Clamp01(lowPassSeconds / lowPassFadeDuration);
 
 		// Cutoff falls linearly from 22000 to 1000 Hz; halfway that is 11500 Hz.
-		lowPassFilter.cutoffFrequency = ((int)Mathf.Lerp((float)MAX_FREQUENCY, (float)MIN_FREQUENCY, t));
+		lowPassFilter.cutoffFrequency = ((int)Mathf.Lerp(MAX_FREQUENCY, MIN_FREQUENCY, t));
 
 		lowPassSeconds += Time.unscaledDeltaTime;
 		if (lowPassSeconds >= lowPassFadeDuration)
@@ -360,7 +360,7 @@ public class ControllerMusic : ControllerBase
 	{
 		float t = Mathf.Clamp01(lowPassSeconds / lowPassFadeDuration);
 
-		lowPassFilter.cutoffFrequency = ((int)Mathf.Lerp((float)MIN_FREQUENCY, (float)MAX_FREQUENCY, t));
+		lowPassFilter.cutoffFrequency = ((int)Mathf.Lerp(MIN_FREQUENCY, MAX_FREQUENCY, t));
 
 		lowPassSeconds += Time.unscaledDeltaTime;
 		if (lowPassSeconds >= lowPassFadeDuration)
