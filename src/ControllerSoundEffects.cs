@@ -131,7 +131,7 @@ public class ControllerSoundEffects : ControllerBase
         base.onPersistenceDataChanged();
         // Maps the stored level 0..3 to 0..1, for example level 2 gives about 0.67; higher values
         // are clamped to 1.
-        masterVolume = Mathf.Clamp01((float)persistenceData.sfxVolume/3f);
+        masterVolume = Mathf.Clamp01(persistenceData.sfxVolume/3f);
         updateVolumes();
     }
 
