@@ -39,7 +39,7 @@ public class ControllerMechanicPool : ControllerBase
 	{
 		// Index 0 is never filled and every loop starts at 1; 15 slots give pools for types 1 to
 		// 14.
-		mechanicPools = new ObjectPool[15];
+		mechanicPools = new ObjectPool[(int)MechanicType.Max];
 
 		for (int i = 1; i < mechanicPools.Length; ++i)
 		{
