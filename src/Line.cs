@@ -200,7 +200,7 @@ public class Line : Spawnable
 		
 		alpha = 0.0f;
 		
-		((SpriteRenderer)GetComponent<SpriteRenderer>()).enabled = false;
+		GetComponent<SpriteRenderer>().enabled = false;
 		
 		// The branch decision and delay are taken once per spawn.
 		spawnAnotherLine = RandomSelector.select(spawnAnotherLineProbability);
@@ -217,7 +217,7 @@ public class Line : Spawnable
 	{
 		base.enterSpawn();
 		lineScale.transform.localScale = new Vector3(0.0f, 1.0f, 1.0f);
-		((SpriteRenderer)GetComponent<SpriteRenderer>()).enabled = true;
+		GetComponent<SpriteRenderer>().enabled = true;
 		
 		audioSource.volume = sfxVolume;
 		audioSource.Play();
@@ -372,7 +372,7 @@ public class Line : Spawnable
 	
 	public void hideEverything()
 	{
-		((SpriteRenderer)GetComponent<SpriteRenderer>()).enabled = false;
+		GetComponent<SpriteRenderer>().enabled = false;
 	}
 	
 }
