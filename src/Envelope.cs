@@ -24,7 +24,7 @@ public class Envelope
 			i1 = values.Length - 1;
 
 		// Cosine easing maps 0..1 to 0..1 with zero slope at both ends, so segments join smoothly.
-		float cosT = (1.0f - Mathf.Cos (t * 3.1415927f))/2.0f;
+		float cosT = (1.0f - Mathf.Cos (t * Mathf.PI))/2.0f;
 		return values[i]*(1.0f-cosT) + values[i1] * cosT;
 	}
 }
