@@ -176,27 +176,27 @@ public class Primitive : GameEntity {
 
         currentColor = Color.Lerp(currentColor, targetColor, Time.smoothDeltaTime*colorChangeSpeed);
 
-		Color t = currentColor;
+		Color color = currentColor;
 
 		// Fry colour stays at full while any fry is active and fades only once all have ended.
 		if(quadronFryCount <= 0) {
 			quadronFryIntensity = Mathf.Lerp(quadronFryIntensity, 0, Time.smoothDeltaTime*colorChangeSpeed);
 		}
 
-		// Replaces the earlier assignment to t; the flash additions below stack and may exceed 1
+		// Replaces the earlier assignment to color; the flash additions below stack and may exceed 1
 		// per channel.
-		t = Color.Lerp(currentColor, quadronFryColor, quadronFryIntensity);
+		color = Color.Lerp(currentColor, quadronFryColor, quadronFryIntensity);
 
-		t += reactorExplosionColor * reactorExplosionIntensity;
-		t += cyclosBirthColor * cyclosBirthIntensity;
-		t += cyclosDeathColor * cyclosDeathIntensity;
-		t += detonatorBlastColor * detonatorBlastIntensity;
-		t += killColor * killIntensity;
-		t += collectColor * collectIntensity;
-		t += cyclosWeaponColor * cyclosWeaponIntensity;
+		color += reactorExplosionColor * reactorExplosionIntensity;
+		color += cyclosBirthColor * cyclosBirthIntensity;
+		color += cyclosDeathColor * cyclosDeathIntensity;
+		color += detonatorBlastColor * detonatorBlastIntensity;
+		color += killColor * killIntensity;
+		color += collectColor * collectIntensity;
+		color += cyclosWeaponColor * cyclosWeaponIntensity;
 
-		postEvent(new CEBackground(t));
-		renderer.material.SetColor("_MainColor", t);
+		postEvent(new CEBackground(color));
+		renderer.material.SetColor("_MainColor", color);
 	}
 
 	private Color pickNextColor() {
