@@ -221,8 +221,8 @@ public class Ram : Spawnable
 		}
 
 		// turn toward the target (even if we recently switched back from an attack)
-		float deltaTime = rotationSpeed * Time.deltaTime;
-		float newTheta0 = Mathf.MoveTowardsAngle(theta0, theta1, deltaTime);
+		float maxDegreesDelta = rotationSpeed * Time.deltaTime;
+		float newTheta0 = Mathf.MoveTowardsAngle(theta0, theta1, maxDegreesDelta);
 		Quaternion targetOrientation = Quaternion.Euler(0.0f, 0.0f, newTheta0);
 		transform.rotation = targetOrientation;
 	}
