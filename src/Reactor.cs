@@ -65,9 +65,9 @@ public class Reactor : Spawnable
 	{
 		// The 5th power keeps the glow slow for most of the reactor's life and ramps it sharply
 		// near the end, e.g. ratio 0.5 gives only about 3% of the frequency range.
-		float glowTime = Mathf.Lerp(minGlowFrequency, maxGlowFrequency, Mathf.Pow(totalCompletionRatio, 5.0f));
+		float glowFrequency = Mathf.Lerp(minGlowFrequency, maxGlowFrequency, Mathf.Pow(totalCompletionRatio, 5.0f));
 		// Cosine mapped from -1..1 into 0..1 so the shader always gets a valid glow amount.
-		float glowAmount = (Mathf.Cos(totalCompletionRatio * glowTime) * 0.5f) + 0.5f;
+		float glowAmount = (Mathf.Cos(totalCompletionRatio * glowFrequency) * 0.5f) + 0.5f;
 		this.glowAmount = glowAmount;
 		renderer.material.SetFloat("_GlowAmount", glowAmount);
 		base.Update();
