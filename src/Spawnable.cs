@@ -252,7 +252,7 @@ public class Spawnable : Mechanic
 		// Advancing from Dead gives Max, which maps to None; None has no hooks, so the object then
 		// idles.
 		int s = (int)_currentState + 1;
-		if((int)s < (int)SpawnState.Max)
+		if(s < (int)SpawnState.Max)
 			_nextState = (SpawnState)s;
 		else
 			_nextState = SpawnState.None; //no more states to go to
