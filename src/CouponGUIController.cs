@@ -87,7 +87,7 @@ public class CouponGUIController : GUIController
 		setCode(string.Empty);
 		refusedText.SetActive(false);
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 		canvas.enabled = true;
 	}
 
@@ -95,28 +95,28 @@ public class CouponGUIController : GUIController
 	{
 		base.updateFadeIn(t);
 
-		dy.alpha = t;
+		canvasGroup.alpha = t;
 	}
 
 	protected override void leaveFadeIn()
 	{
 		base.leaveFadeIn();
 
-		dy.alpha = 1f;
+		canvasGroup.alpha = 1f;
 	}
 
 	protected override void updateFadeOut(float t)
 	{
 		base.updateFadeOut(t);
 
-		dy.alpha = 1f - t;
+		canvasGroup.alpha = 1f - t;
 	}
 
 	protected override void leaveFadeOut()
 	{
 		base.leaveFadeOut();
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 		canvas.enabled = false;
 	}
 }

@@ -37,7 +37,7 @@ public class CreditsGUIController : GUIController
 	{
 		base.enterFadeIn();
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 		canvas.enabled = true;
 	}
 
@@ -45,28 +45,28 @@ public class CreditsGUIController : GUIController
 	{
 		base.updateFadeIn(t);
 
-		dy.alpha = t;
+		canvasGroup.alpha = t;
 	}
 
 	protected override void leaveFadeIn()
 	{
 		base.leaveFadeIn();
 
-		dy.alpha = 1f;
+		canvasGroup.alpha = 1f;
 	}
 
 	protected override void updateFadeOut(float t)
 	{
 		base.updateFadeOut(t);
 
-		dy.alpha = 1f - t;
+		canvasGroup.alpha = 1f - t;
 	}
 
 	protected override void leaveFadeOut()
 	{
 		base.leaveFadeOut();
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 		canvas.enabled = false;
 	}
 }

@@ -27,7 +27,7 @@ public class FaderGUIController : GUIController
 
 		log("Screen flash: " + gameState.currentState + " -> " + gameState.nextState);
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 		canvas.enabled = true;
 	}
 
@@ -37,7 +37,7 @@ public class FaderGUIController : GUIController
 
 		if (flashing)
 		{
-			dy.alpha = 1f - Mathf.Abs(2f * gameState.transitionCompletion - 1f);
+			canvasGroup.alpha = 1f - Mathf.Abs(2f * gameState.transitionCompletion - 1f);
 		}
 	}
 
@@ -48,7 +48,7 @@ public class FaderGUIController : GUIController
 		if (flashing)
 		{
 			flashing = false;
-			dy.alpha = 0f;
+			canvasGroup.alpha = 0f;
 			canvas.enabled = false;
 		}
 	}

@@ -9,14 +9,6 @@ public class GUIController : StateController
 	protected Canvas canvas;
 	protected CanvasGroup canvasGroup;
 
-	/// <summary>
-	/// The same CanvasGroup as canvasGroup.
-	/// </summary>
-	protected CanvasGroup dy
-	{
-		get { return canvasGroup; }
-	}
-
 	protected override void Awake()
 	{
 		base.Awake();

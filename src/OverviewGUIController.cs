@@ -150,7 +150,7 @@ public class OverviewGUIController : GUIController {
 
 		base.enterFadeIn ();
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 
 		canvas.enabled = true;
 
@@ -160,14 +160,14 @@ public class OverviewGUIController : GUIController {
 		base.updateFadeIn (t);
 
 		// Cubic: t = 0.5 gives alpha 0.125, so the screen appears mostly near the end.
-		dy.alpha = Mathf.Pow (t, 3f);
+		canvasGroup.alpha = Mathf.Pow (t, 3f);
 
 	}
 	protected override void leaveFadeIn() {
 
 		base.leaveFadeIn ();
 
-		dy.alpha = 1f;
+		canvasGroup.alpha = 1f;
 
 	}
 
@@ -175,21 +175,21 @@ public class OverviewGUIController : GUIController {
 
 		base.enterFadeOut ();
 
-		dy.alpha = 1f;
+		canvasGroup.alpha = 1f;
 
 	}
 	protected override void updateFadeOut(float t) {
 
 		base.updateFadeOut (t);
 
-		dy.alpha = Mathf.Pow (1f-t, 3f);
+		canvasGroup.alpha = Mathf.Pow (1f-t, 3f);
 
 	}
 	protected override void leaveFadeOut() {
 
 		base.leaveFadeOut ();
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 
 		canvas.enabled = false;
 

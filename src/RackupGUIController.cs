@@ -108,7 +108,7 @@ public class RackupGUIController : GUIController {
 		// Low-pass stays on while results are shown; both replay and return switch it off.
 		enableLowPass (true);
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 
 		canvas.enabled = true;
 	}
@@ -120,14 +120,14 @@ public class RackupGUIController : GUIController {
 		// 0.5 on, alpha is 1.
 		t = Mathf.Clamp01 (t * 2f);
 
-		dy.alpha = Mathf.Pow (t, 3f);
+		canvasGroup.alpha = Mathf.Pow (t, 3f);
 
 	}
 	protected override void leaveFadeIn() {
 		 
 		base.leaveFadeIn ();
 
-		dy.alpha = 1f;
+		canvasGroup.alpha = 1f;
 
 	}
 
@@ -135,7 +135,7 @@ public class RackupGUIController : GUIController {
 
 		base.enterFadeOut ();
 
-		dy.alpha = 1f;
+		canvasGroup.alpha = 1f;
 
 	}
 	protected override void updateFadeOut(float t) {
@@ -146,14 +146,14 @@ public class RackupGUIController : GUIController {
 		// 0.016.
 		t = Mathf.Clamp01 (1.5f * t);
 
-		dy.alpha = Mathf.Pow (1f - t, 3f);
+		canvasGroup.alpha = Mathf.Pow (1f - t, 3f);
 
 	}
 	protected override void leaveFadeOut() {
 
 		base.leaveFadeOut ();
 
-		dy.alpha = 0f;
+		canvasGroup.alpha = 0f;
 
 		canvas.enabled = false;
 
