@@ -406,8 +406,7 @@ public class Cyclos : Spawnable {
 		}
 
 		if (spawnState == Spawnable.SpawnState.Alive || spawnState == Spawnable.SpawnState.Spawn) {
-			Vector3 futurePos = futurePosition(Time.deltaTime);
-			rigidbody2D.MovePosition(futurePos);
+			rigidbody2D.MovePosition(futurePosition(Time.deltaTime));
 		} else {
 			rigidbody2D.position = transform.position;
 			rigidbody2D.velocity = Vector2.zero;

@@ -172,9 +172,9 @@ public class GameEntity : MessageBehaviour
     private void cyclosEventListener(ConvexEvent e)
     {
         // Throws if the event is not a CECyclos, because the as cast gives null.
-        CECyclos event_ = e as CECyclos;
+        CECyclos cyclosEvent = e as CECyclos;
         
-        this.cyclos = event_.cyclosComponent;
+        this.cyclos = cyclosEvent.cyclosComponent;
     }
     
     /// <summary>
@@ -277,9 +277,7 @@ public class GameEntity : MessageBehaviour
     
     private void gameEventListener(ConvexEvent e)
     {
-        CEGameEvent event_ = (CEGameEvent)e;
-        
-        this.onGameEvent(event_);
+        this.onGameEvent((CEGameEvent)e);
     }
     
     private void cameraBoundsEventListener(ConvexEvent e)
@@ -335,24 +333,24 @@ public class GameEntity : MessageBehaviour
     /// </summary>
     private void achievementProgressEventListener(ConvexEvent e)
     {
-    	CEAchievementProgress event_ = e as CEAchievementProgress;
+    	CEAchievementProgress progressEvent = e as CEAchievementProgress;
     	
-    	if(event_.progress < 0)
+    	if(progressEvent.progress < 0)
     	{
     		return;
     	}
     	
-    	if(event_.progress == 0)
+    	if(progressEvent.progress == 0)
     	{
-    		onAchievementRevealed(event_.achievementType);
+    		onAchievementRevealed(progressEvent.achievementType);
     	}
-    	else if(event_.progress < 100)
+    	else if(progressEvent.progress < 100)
     	{
-    		onAchievementProgress(event_.achievementType, event_.progress);
+    		onAchievementProgress(progressEvent.achievementType, progressEvent.progress);
     	}
     	else
     	{
-    		onAchievementUnlocked(event_.achievementType);
+    		onAchievementUnlocked(progressEvent.achievementType);
     	}
     }
 	

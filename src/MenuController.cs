@@ -328,8 +328,7 @@ public class MenuController : StateController
 	
 	IEnumerator loadMode()
 	{
-		AsyncOperation asyncOperation = Application.LoadLevelAsync("" + currentlyFocusedModeButton.mode);
-		yield return asyncOperation;
+		yield return Application.LoadLevelAsync("" + currentlyFocusedModeButton.mode);
 	}
 
 	
@@ -534,7 +533,7 @@ public class MenuController : StateController
 		directionBeforeZoomIn = this.transform.forward;
 		
 		// We want to go towards the modeButton the same direction straight.
-		directionAfterZoomIn = currentlyFocusedModeButton.transform.position - this.transform.transform.position;
+		directionAfterZoomIn = currentlyFocusedModeButton.transform.position - this.transform.position;
 		directionAfterZoomIn.Normalize();
 		
 		positionAfterZoomIn = currentlyFocusedModeButton.transform.position
@@ -552,16 +551,16 @@ public class MenuController : StateController
 		float t = gameState.transitionCompletion;
 		postEvent(new CEMenuEvent(CEMenuEvent.Type.ZoomingIn, currentlyFocusedModeButton, t));
 		
-		float heightweight = 1 - Mathf.Pow(1 - t, 3);
+		float weight = 1 - Mathf.Pow(1 - t, 3);
 		this.transform.position = Vector3.Lerp(
 			positionBeforeZoomIn,
 			positionAfterZoomIn,
-			heightweight);
+			weight);
 
 		this.transform.forward = Vector3.Slerp(
 			directionBeforeZoomIn,
 			directionAfterZoomIn,
-			heightweight);
+			weight);
 		
 	}
 	
@@ -605,16 +604,16 @@ public class MenuController : StateController
 		float t = gameState.transitionCompletion;
 		postEvent(new CEMenuEvent(CEMenuEvent.Type.ZoomingOut, currentlyFocusedModeButton, t));
 		
-		float heightweight = 1 - Mathf.Pow(1 - t, 3);
+		float weight = 1 - Mathf.Pow(1 - t, 3);
 		this.transform.position = Vector3.Lerp(
 			positionAfterZoomIn,
 			positionBeforeZoomIn,
-			heightweight);
+			weight);
 
 		this.transform.forward = Vector3.Slerp(
 			directionAfterZoomIn,
 			directionBeforeZoomIn,
-			heightweight);
+			weight);
 	}
 	
 	void leaveZoomingOut()
@@ -632,7 +631,7 @@ public class MenuController : StateController
 		directionBeforeDeepZoomIn = this.transform.forward;
 		
 		// We want to go towards the modeButton the same direction straight.
-		directionAfterDeepZoomIn = currentlyFocusedModeButton.transform.position - this.transform.transform.position;
+		directionAfterDeepZoomIn = currentlyFocusedModeButton.transform.position - this.transform.position;
 		directionAfterDeepZoomIn.Normalize();
 		
 		positionAfterDeepZoomIn = currentlyFocusedModeButton.transform.position;
@@ -644,16 +643,16 @@ public class MenuController : StateController
 	{
 		float t = gameState.transitionCompletion;
 		
-		float heightweight = 1 - Mathf.Pow(1 - t, 3);
+		float weight = 1 - Mathf.Pow(1 - t, 3);
 		this.transform.position = Vector3.Lerp(
 			positionBeforeDeepZoomIn,
 			positionAfterDeepZoomIn,
-			heightweight);
+			weight);
 
 		this.transform.forward = Vector3.Slerp(
 			directionBeforeDeepZoomIn,
 			directionAfterDeepZoomIn,
-			heightweight);
+			weight);
 	}
 	
 	void leaveDeepZoomingIn()
@@ -671,16 +670,16 @@ public class MenuController : StateController
 	{
 		float t = gameState.transitionCompletion;
 		
-		float heightweight = Mathf.Pow(t, 3);
+		float weight = Mathf.Pow(t, 3);
 		this.transform.position = Vector3.Lerp(
 			positionAfterDeepZoomIn,
 			positionBeforeDeepZoomIn,
-			heightweight);
+			weight);
 
 		this.transform.forward = Vector3.Slerp(
 			directionAfterDeepZoomIn,
 			directionBeforeDeepZoomIn,
-			heightweight);
+			weight);
 	}
 	
 	void leaveDeepZoomingOut()
@@ -702,11 +701,11 @@ public class MenuController : StateController
 	{
 		float t = gameState.transitionCompletion;
 
-		float heightweight = Mathf.Pow(t, 3);
+		float weight = Mathf.Pow(t, 3);
 		this.transform.position = Vector3.Lerp(
 			positionAfterDeepZoomIn,
 			positionBeforeZoomIn,
-			heightweight);
+			weight);
 		
 		postEvent(new CEMenuEvent(CEMenuEvent.Type.ZoomingOut, currentlyFocusedModeButton, t));
 	}

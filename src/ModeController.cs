@@ -606,8 +606,7 @@ public class ModeController : ControllerBase
     /// </summary>
     IEnumerator reload()
     {
-        AsyncOperation async = Application.LoadLevelAsync(data.type.ToString());
-        yield return async;
+        yield return Application.LoadLevelAsync(data.type.ToString());
     }
 
     protected override void onJustQuitted()

@@ -65,9 +65,8 @@ public class MultiSelector : GUIObject
     public void onClick()
     {
         deactivate();
-        int di = 1;
         // Wraps to the first child after the last one.
-        int newSibling = (transform.GetSiblingIndex() + di) % transform.parent.childCount;
+        int newSibling = (transform.GetSiblingIndex() + 1) % transform.parent.childCount;
         Transform nextSibling = transform.parent.GetChild(newSibling);
         MultiSelector ms = nextSibling.GetComponent<MultiSelector>();
         // A sibling without a MultiSelector ends the cycle: nothing is shown and nothing is

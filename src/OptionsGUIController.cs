@@ -250,8 +250,7 @@ public class OptionsGUIController : GUIController {
 
 	IEnumerator loadTutorial() {
 		// The scene name is the enum member's name, e.g. "Mode000_Tutorial".
-		AsyncOperation async = Application.LoadLevelAsync(string.Empty + ModeType.Mode000_Tutorial);
-		yield return async;
+		yield return Application.LoadLevelAsync(string.Empty + ModeType.Mode000_Tutorial);
 	}
 
 	//=============================================================================

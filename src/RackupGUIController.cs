@@ -49,8 +49,7 @@ public class RackupGUIController : GUIController {
 	}
 
 	IEnumerator loadMode(string name) {
-		AsyncOperation async = Application.LoadLevelAsync(name);
-		yield return async;
+		yield return Application.LoadLevelAsync(name);
 	}
 
 	protected override void onRackupReplayClicked() {

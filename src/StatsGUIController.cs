@@ -90,9 +90,7 @@ public class StatsGUIController : GUIController
 	
 	private IEnumerator loadTutorial()
 	{		
-		AsyncOperation async = Application.LoadLevelAsync("" + ModeType.Mode000_Tutorial);
-		
-		yield return async;
+		yield return Application.LoadLevelAsync("" + ModeType.Mode000_Tutorial);
 	}
 
 	protected override void onStatsBackClicked()

@@ -29,10 +29,9 @@ public class TutorialBubbleCollectDots : TutorialBubble {
             this.dotsRemaining = 0;
             return;
         }
-        int count = dots.Length;
         // With fewer dots in the scene than asked, the goal needs only those; with none, it
         // completes on the first update.
-        this.dotsRemaining = Mathf.Min(this.dotsToCollect, count);
+        this.dotsRemaining = Mathf.Min(this.dotsToCollect, dots.Length);
     }
 
     protected override void updateWaitForGoal() {
