@@ -39,7 +39,6 @@ public class AchievementOverlay : GameEntity
                 leaveState(_state);
                 _state = value;
                 enterState(_state);
-                _state = value;
             }
         }
     }

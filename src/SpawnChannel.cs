@@ -579,7 +579,7 @@ public class SpawnChannel : GameEntity
             return false;
         }
 
-        if (everyPeriod.isTriggered || (everyPeriod.isTriggered))
+        if (everyPeriod.isTriggered)
         {
             return true;
         }

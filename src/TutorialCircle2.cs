@@ -23,7 +23,7 @@ public class TutorialCircle2 : TutorialObject {
     }
 
     protected override void onEnableCircles2() {
-        base.onEnableCircles();
+        base.onEnableCircles2();
         if (this.cyclos == null) {
             return;
         }

@@ -73,7 +73,7 @@ namespace UnityEngine.SocialPlatforms
 		public bool loading = false;
 		private uint _maxRange;
 		private Range _range;
-		private TimeScope _timeScore;
+		private TimeScope _timeScope;
 		public string _title;
 		private UserScope _userScope;
 
@@ -133,11 +133,11 @@ namespace UnityEngine.SocialPlatforms
 		{
 			get 
 			{
-				return _timeScore;
+				return _timeScope;
 			}
 			set
 			{
-				_timeScore = value;
+				_timeScope = value;
 			}
 		}
 		string ILeaderboard.title
