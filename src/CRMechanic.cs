@@ -1,11 +1,11 @@
 using UnityEngine;
 
-// CRMechanic collects information from a mechanic that just died
+// CRMechanic answers a CEMechanic request with the mechanic the pool spawned
 
 public class CRMechanic : ConvexResponse
 {
 	/// <summary>
-	/// Holds the mechanic object handed over when it dies.
+	/// Holds the mechanic object taken from the pool.
 	/// </summary>
 	public GameObject mechanic;
 	

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pools effect objects by MechanicType and spawns them at positions given by CEMechanic events.
+/// Pools mechanic objects by MechanicType and spawns them at positions given by CEMechanic events.
 /// </summary>
 public class ControllerMechanicPool : ControllerBase
 {

@@ -47,7 +47,7 @@ public class ModeButton : MenuEntity
 	public static float getParameterBasedOnAspect(Vector2 input)
 	{
 		// Maps the screen aspect linearly from portrait (0.6 gives x) to landscape (1.6666666
-		// gives y); wider screens extrapolate past y. Example: 1280x768 is 1.6667, wr=1, so
+		// gives y); wider screens also give y. Example: 1280x768 is 1.6667, wr=1, so
 		// input.y is returned.
 		float widescreenRatio = (float)Screen.width / Screen.height;
 		float PORTRAIT_WIDESCREEN_RATIO = widescreenRatio - REFERENCE_ASPECT_PORTRAIT;
