@@ -12,9 +12,9 @@ public class CameraBackground : Mechanic
 
 	private void tutorialEventListener(ConvexEvent e)
 	{
-		CETutorial cet = e as CETutorial;
+		CETutorial tutorialEvent = e as CETutorial;
 		
-		switch (cet.type) {
+		switch (tutorialEvent.type) {
 			case CETutorial.Type.TutorialStart:
 				onTutorialStart();
 				break;

@@ -48,8 +48,8 @@ public class CameraFollow : Mechanic
 
     private void specialFXEventListener(ConvexEvent e)
     {
-        CESpecialFX fx = e as CESpecialFX;
-        switch (fx.type)
+        CESpecialFX specialFXEvent = e as CESpecialFX;
+        switch (specialFXEvent.type)
         {
             case SpecialFXType.Explosion:
             case SpecialFXType.CyclosDied:

@@ -174,18 +174,18 @@ public class ControllerAwareness : ControllerBase
     {
         if (!data.valid) { return; }
 
-        CEOccupyAwareness o = (CEOccupyAwareness)e;
+        CEOccupyAwareness occupyEvent = (CEOccupyAwareness)e;
 
-        switch (o.awarenessClass)
+        switch (occupyEvent.awarenessClass)
         {
             case CEOccupyAwareness.AwarenessClass.Grid:
-                occupyGrid(o);
+                occupyGrid(occupyEvent);
                 break;
             case CEOccupyAwareness.AwarenessClass.Row:
-                occupyRow(o);
+                occupyRow(occupyEvent);
                 break;
             case CEOccupyAwareness.AwarenessClass.Column:
-                occupyColumn(o);
+                occupyColumn(occupyEvent);
                 break;
         }
     }

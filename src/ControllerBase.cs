@@ -101,28 +101,28 @@ public class ControllerBase : GameEntity
 
     private void spawnableEventListener(ConvexEvent e)
     {
-        CESpawnable o = e as CESpawnable;
+        CESpawnable spawnableEvent = e as CESpawnable;
 
-        switch (o.type)
+        switch (spawnableEvent.type)
         {
             case CESpawnable.Type.AddToScene:
-                onSpawnableAddToScene(o.spawnable);
+                onSpawnableAddToScene(spawnableEvent.spawnable);
                 break;
 
             case CESpawnable.Type.Birth:
-                onSpawnableBirth(o.spawnable);
+                onSpawnableBirth(spawnableEvent.spawnable);
                 break;
                 
             case CESpawnable.Type.Death:
-                onSpawnableDeath(o.spawnable, o.killed);
+                onSpawnableDeath(spawnableEvent.spawnable, spawnableEvent.killed);
                 break;
 
             case CESpawnable.Type.Killed:
-                onSpawnableKilled(o.spawnable);
+                onSpawnableKilled(spawnableEvent.spawnable);
                 break;
 
             case CESpawnable.Type.Retire:
-                onSpawnableRetire(o.spawnable);
+                onSpawnableRetire(spawnableEvent.spawnable);
                 break;
 
             default:
@@ -132,20 +132,20 @@ public class ControllerBase : GameEntity
 
     private void levelLoadedEventListener(ConvexEvent e)
     {
-        CELevelLoaded l = e as CELevelLoaded;
+        CELevelLoaded levelLoadedEvent = e as CELevelLoaded;
 
-        onLevelLoaded(l.levelName);
+        onLevelLoaded(levelLoadedEvent.levelName);
     }
 
     private void registrationEventListener(ConvexEvent e)
     {
-        CERegistration o = e as CERegistration;
+        CERegistration registrationEvent = e as CERegistration;
 
         // An exception thrown from a registration hook is logged and quits the application rather
         // than being left to propagate.
         try
         {
-            onEventListenerRegistration(o.eventType, o.eventListener);
+            onEventListenerRegistration(registrationEvent.eventType, registrationEvent.eventListener);
         }
         catch ( Exception exc )
         {			
@@ -157,9 +157,9 @@ public class ControllerBase : GameEntity
     
     private void gameButtonEventListener(ConvexEvent e)
     {
-        CEGameButton o = e as CEGameButton;
+        CEGameButton gameButtonEvent = e as CEGameButton;
 
-        onGameButton(o.type);
+        onGameButton(gameButtonEvent.type);
     }
 
     /// <summary>
@@ -295,9 +295,9 @@ public class ControllerBase : GameEntity
 
     private void  platformEventListener(ConvexEvent e)
     {
-        CEPlatform o = e as CEPlatform;
+        CEPlatform platformEvent = e as CEPlatform;
 
-        switch(o.type)
+        switch(platformEvent.type)
         {
             case  CEPlatform.Type.Escape:
                 onPlatformEscape();

@@ -334,12 +334,12 @@ public class ControllerGameState : ControllerBase
 
 	void gameStateRequestEventListener(ConvexEvent e)
 	{
-		CEGameStateRequest r = e as CEGameStateRequest;
+		CEGameStateRequest stateRequest = e as CEGameStateRequest;
 
 		// Requests during a fade are dropped, not queued; a caller must ask again afterwards.
 		if(state.transitionStep != GameStateTransitionStep.None && state.transitionStep != GameStateTransitionStep.Multiple)
 		{
-			Debug.LogWarning("Ignoring state request: " + r.requestedState + ", because we are currently in transition");
+			Debug.LogWarning("Ignoring state request: " + stateRequest.requestedState + ", because we are currently in transition");
 			return;
 		}
 
@@ -352,7 +352,7 @@ public class ControllerGameState : ControllerBase
 			state.statesLostInMultiple.Add(state.nextState);
 		}
 
-		if (r.push)
+		if (stateRequest.push)
 		{
 			// Push stores the current state before any pop, so a request asking for both pushes
 			// the current state and then pops that same state.
@@ -360,7 +360,7 @@ public class ControllerGameState : ControllerBase
 		}
 
 		state.poppedState = false;
-		if (r.pop)
+		if (stateRequest.pop)
 		{
 			if (state.pushedStates.Count <= 0)
 			{
@@ -370,23 +370,23 @@ public class ControllerGameState : ControllerBase
 				return;
 			}
 
-			r.requestedState = state.pushedStates.Pop();
+			stateRequest.requestedState = state.pushedStates.Pop();
 			state.poppedState = true;
 		}
 
-		state.nextState = r.requestedState;
+		state.nextState = stateRequest.requestedState;
 
 		// The requested duration stays in effect for later transitions until another request
 		// replaces it.
-		transitionSeconds = r.transitionDuration;
+		transitionSeconds = stateRequest.transitionDuration;
 
-		state.lastTransitionRequest = r;
+		state.lastTransitionRequest = stateRequest;
 
-		if (r.reset)
+		if (stateRequest.reset)
 		{
 			// Reset replaces the current state, so the next update compares it with the requested
 			// state to decide whether a transition runs.
-			state.currentState = r.resetState;
+			state.currentState = stateRequest.resetState;
 		}
 
 		log(state.serialized);

@@ -134,12 +134,12 @@ public class ControllerMusic : ControllerBase
 
 	void musicEventListener(ConvexEvent e)
 	{
-		CEMusic ce = e as CEMusic;
-		if (ce.start)
+		CEMusic musicEvent = e as CEMusic;
+		if (musicEvent.start)
 		{
 			// The game track starts only after inGameMusicDelay; a repeat request while waiting
 			// restarts the countdown.
-			if (ce.musicType == MusicType.Music002_Game && music.ContainsKey(MusicType.Music002_Game) && !music[MusicType.Music002_Game].playing)
+			if (musicEvent.musicType == MusicType.Music002_Game && music.ContainsKey(MusicType.Music002_Game) && !music[MusicType.Music002_Game].playing)
 			{
 				// we wish to play the game music, in a few seconds
 				deferredGameMusicPlay = true;
@@ -147,13 +147,13 @@ public class ControllerMusic : ControllerBase
 			}
 			else
 			{
-            	startMusic(ce.musicType);
+            	startMusic(musicEvent.musicType);
 			}
 		}
 
-		if (!ce.start)
+		if (!musicEvent.start)
 		{
-			stopMusic(ce.musicType);
+			stopMusic(musicEvent.musicType);
 		}
 	}
 
@@ -213,8 +213,8 @@ public class ControllerMusic : ControllerBase
 
 	void lowPassEventListener(ConvexEvent e)
 	{
-		CELowPass le = e as CELowPass;
-		if (le.enable)
+		CELowPass lowPassEvent = e as CELowPass;
+		if (lowPassEvent.enable)
 		{
             lowPassState = LowPassState.Enter;
 		}

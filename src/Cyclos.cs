@@ -161,8 +161,8 @@ public class Cyclos : Spawnable {
 	}
 
 	void tutorialEventListener (ConvexEvent e) {
-		CETutorial te = e as CETutorial;
-		switch(te.type) {
+		CETutorial tutorialEvent = e as CETutorial;
+		switch(tutorialEvent.type) {
 			case CETutorial.Type.DisableInput: onTutorialDisableInput(); break;
 			case CETutorial.Type.EnableInput: onTutorialEnableInput(); break;
 			case CETutorial.Type.DisableCyclosWeapon: onTutorialDisabledCyclosWeapon(); break;

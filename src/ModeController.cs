@@ -84,9 +84,9 @@ public class ModeController : ControllerBase
 
     private void tutorialEventListener(ConvexEvent e)
     {
-        CETutorial ce = e as CETutorial;
+        CETutorial tutorialEvent = e as CETutorial;
 
-        switch (ce.type)
+        switch (tutorialEvent.type)
         {
             case CETutorial.Type.TutorialEnd:
                 onTutorialEnd();
@@ -120,16 +120,16 @@ public class ModeController : ControllerBase
     /// </summary>
     private void scoreEventListener(ConvexEvent e)
     {
-        CEScore ce = e as CEScore;
+        CEScore scoreEvent = e as CEScore;
 
         // Erm, that's all this is? Going to assume for now that score is launching this CE
-        data.score += ce.points;
+        data.score += scoreEvent.points;
         // Checks against the score before the doubled pot is added, so free lives come from banked
         // score only.
         checkGiveFreeLifeForScore();
         if (data.doubleScoreEnabled)
         {
-            data.doubleScore += ce.points;
+            data.doubleScore += scoreEvent.points;
         }
         
         // Update score related data

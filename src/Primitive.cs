@@ -133,8 +133,8 @@ public class Primitive : GameEntity {
 	}
 
 	private void specialFXEventListener(ConvexEvent e) {
-		CESpecialFX s = e as CESpecialFX;
-		switch (s.type) {
+		CESpecialFX specialFXEvent = e as CESpecialFX;
+		switch (specialFXEvent.type) {
 		case SpecialFXType.Blast:
 			lastDetonatorBlastTime = Time.time;
 			break;

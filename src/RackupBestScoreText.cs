@@ -23,9 +23,9 @@ public class RackupBestScoreText : GUIObject {
 
 	private void rackupEventListener (ConvexEvent e) {
 
-		CERackup ce = e as CERackup;
+		CERackup rackupEvent = e as CERackup;
 
-		switch(ce.type) {
+		switch(rackupEvent.type) {
 		case CERackup.Type.TravelTextReachedBestScore:
 			onTravelTextReachBestScore ();
 			break;

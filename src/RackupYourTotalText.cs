@@ -22,9 +22,9 @@ public class RackupYourTotalText : GUIObject {
 
 	private void rackupEventListener (ConvexEvent e) {
 
-		CERackup ce = e as CERackup;
+		CERackup rackupEvent = e as CERackup;
 
-		switch(ce.type) {
+		switch(rackupEvent.type) {
 		case CERackup.Type.TravelTextReachedYourTotal:
 			onTravelTextReachYourTotal ();
 			break;

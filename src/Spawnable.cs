@@ -146,9 +146,9 @@ public class Spawnable : Mechanic
 	
 	private void explosionEventListener(ConvexEvent e)
 	{
-		CEExplosion exp = (CEExplosion)e;
+		CEExplosion explosionEvent = (CEExplosion)e;
 		if(enableExplosiveForces)
-			explosions.Add (exp);
+			explosions.Add (explosionEvent);
 	}
 
 	protected override void Update ()

@@ -62,11 +62,11 @@ public class TutorialController : ControllerBase {
     }
 
     void tutorialEventListener(ConvexEvent e) {
-        CETutorial t = (CETutorial)e;
-        switch (t.type) {
+        CETutorial tutorialEvent = (CETutorial)e;
+        switch (tutorialEvent.type) {
             case CETutorial.Type.TutorialStart: this.onTutorialStart(); break;
-            case CETutorial.Type.BubbleStart: this.onBubbleStart(t.bubble); break;
-            case CETutorial.Type.BubbleEnd: this.onBubbleEnd(t.bubble); break;
+            case CETutorial.Type.BubbleStart: this.onBubbleStart(tutorialEvent.bubble); break;
+            case CETutorial.Type.BubbleEnd: this.onBubbleEnd(tutorialEvent.bubble); break;
             case CETutorial.Type.TutorialEnd: this.onTutorialEnd(); break;
             case CETutorial.Type.EnableEnemies: this.onEnableEnemies(); break;
             case CETutorial.Type.DisableEnemies: this.onDisableEnemies(); break;

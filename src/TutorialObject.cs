@@ -20,12 +20,12 @@ public class TutorialObject : GameEntity {
     /// applies to this object, as the bubble and enemy checks do.
     /// </summary>
     void tutorialEventListener(ConvexEvent e) {
-        CETutorial t = (CETutorial)e;
+        CETutorial tutorialEvent = (CETutorial)e;
         // Types not listed here are ignored.
-        switch (t.type) {
+        switch (tutorialEvent.type) {
             case CETutorial.Type.TutorialStart: this.onTutorialStart(); break;
-            case CETutorial.Type.BubbleStart: this.onBubbleStart(t.bubble); break;
-            case CETutorial.Type.BubbleEnd: this.onBubbleEnd(t.bubble); break;
+            case CETutorial.Type.BubbleStart: this.onBubbleStart(tutorialEvent.bubble); break;
+            case CETutorial.Type.BubbleEnd: this.onBubbleEnd(tutorialEvent.bubble); break;
             case CETutorial.Type.TutorialEnd: this.onTutorialEnd(); break;
             case CETutorial.Type.EnableCircles: this.onEnableCircles(); break;
             case CETutorial.Type.CyclosWentInsideCircle: this.onCyclosWentInsideCircle(); break;
@@ -37,7 +37,7 @@ public class TutorialObject : GameEntity {
             case CETutorial.Type.CyclosSwitched: this.onCyclosSwitched(); break;
             case CETutorial.Type.CyclosCollectedDot: this.onCyclosCollectedDot(); break;
             // Only this event and the bubble events carry a payload; the others just signal.
-            case CETutorial.Type.CyclosKilledEnemy: this.onCyclosKilledEnemy(t.gameObject); break;
+            case CETutorial.Type.CyclosKilledEnemy: this.onCyclosKilledEnemy(tutorialEvent.gameObject); break;
         }
     }
 

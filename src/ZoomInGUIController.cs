@@ -173,11 +173,11 @@ public class ZoomInGUIController : GUIController
 	
 	private void menuEventListener(ConvexEvent e)
 	{
-		CEMenuEvent m = e as CEMenuEvent;
+		CEMenuEvent menuEvent = e as CEMenuEvent;
 		
 		// Registered only for CEMenuEvent, so the cast matches. The focused mode is kept on the
 		// menu component, which also handles the unlock click below.
-		this.zoomInComponent.currentlyFocusedMode = m.modeButton.mode;		
+		this.zoomInComponent.currentlyFocusedMode = menuEvent.modeButton.mode;		
 	}
 
 	protected override void onModeViewUnlockClicked()
