@@ -30,14 +30,14 @@ public class ControllerSpecialEffects : ControllerBase
 	protected override void Start ()
 	{
 		base.Start();
-        StartCoroutine(initializeSFXPools());
+        StartCoroutine(initializeSpecialFXPools());
         registerEventListeners();
 	}
 
     /// <summary>
     /// Builds one pool per frame, then reports the loading step done.
     /// </summary>
-    private IEnumerator initializeSFXPools()
+    private IEnumerator initializeSpecialFXPools()
     {
         specialFXPools = new ObjectPool[(int)SpecialFXType.Max];
         for (int i = 1; i < specialFXPools.Length; ++i)

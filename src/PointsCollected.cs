@@ -79,13 +79,13 @@ public class PointsCollected : SpecialEffectController
 	#endregion
 
 	#region Public API
-	public override void reset (CESpecialFX sfx)
+	public override void reset (CESpecialFX specialFXEvent)
 	{
 		// Rewrite the text of every child text mesh with the argument
 		TextMesh[] textMeshes		= GetComponentsInChildren<TextMesh>();
 		foreach(TextMesh textMesh in textMeshes) {
 			// Fetches the meshes again, so it works even before Start has cached them.
-			textMesh.text	= sfx.argument;
+			textMesh.text	= specialFXEvent.argument;
 		}
 	}
 	#endregion

@@ -16,6 +16,6 @@ public class SpecialEffectController : MessageBehaviour
 	/// <summary>
 	/// Overridden by effects that take per-spawn data; the base ignores it.
 	/// </summary>
-	public virtual void reset(CESpecialFX sfx) {}
+	public virtual void reset(CESpecialFX specialFXEvent) {}
 	#endregion
 }
