@@ -495,6 +495,7 @@ public class ModeController : ControllerBase
         else if (data.lifeCount == 0)
         {
             postEvent(new CEGameEvent(CEGameEvent.Type.GameOver));
+            return;
         }
 
         // Or, if somehow are in a timed mode and the time still ran out, like if it ran out while they were dying

@@ -91,6 +91,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J07_ATimeLimitGameTheClockEndsOnTheLastLifeIsSavedAsOnePlay()
+		{
+			// Tapping every 2 s loses both spare lives to mechanics; the last one is alive when the clock runs out.
+			var script = new List<string> { "wait 2" };
+			for (int i = 0; i < 40; i++)
+				script.AddRange(new[] { "tap 640 360", "wait 2" });
+			Dictionary<string, string> saved;
+			string output = Run("Mode006_TimeLimit", Played, script, out saved);
+
+			Assert.Equal(2, Regex.Matches(output, "^Killed by: ", RegexOptions.Multiline).Count);
+			Assert.Contains("STATE Rackup", output);
+			Assert.Equal("1", saved["ModePlayCount/Mode006_TimeLimit"]);
+			Assert.InRange(float.Parse(saved["ModePlayTime/Mode006_TimeLimit"], CultureInfo.InvariantCulture), 60f, 80f);
+		}
+
+		[Fact]
 		public void J07_TheMainModesPowerUpsSpawnAfterTheirFirstDelays()
 		{
 			Dictionary<string, string> saved;
